@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class AnAction : MonoBehaviour {
+    
+    public abstract void TriggerAction();
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "ManaItem", menuName = "Custom/Items/ManaItem", order = 1)]
+public class ManaItem : Item
+{
+    [Range(0, 1f)]
+    [SerializeField]
+    private float manaPercent = 0.01f;
+
+    [SerializeField]
+    private float duration = 10f;
+
+    public override ItemType GetItemType()
+    {
+        return ItemType.Usable;
+    }
+    public override void OnUse(PlayerActor player)
+    {
+        Actor mana = player.GetPlayerActor();
+
+        if (duration <= 0)
+        {
+            mana.ChangeMana(manaPercent * mana.GetMaxMana(), false);
+        }
+        else
+        {
+            ManaRegeneration tmp2 = mana.gameObject.AddComponent<ManaRegeneration>();
+            tmp2.SetValues(manaPercent * mana.GetMaxMana(), duration, mana);
+        }
+
+        player.GetInventory().RemoveItem(this);
+
+    }
+}
