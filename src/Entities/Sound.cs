@@ -79,7 +79,7 @@ public class SoundManager : MonoBehaviour{
 	float GetVolume(MySound sound){
 		if (sound.GetSoundType () == MySound.Type.Ambient) {
 			return sound.GetVolume () * masterVolume * musicVolume;
-		} else if (sound.GetSoundType () == MySound.Type.SFX) {
+		} else if (sound.GetSoundType () == MySound.Type.Sfx) {
 			return sound.GetVolume () * masterVolume * sfxVolume;
 		} else {
 			Debug.LogError ("MySound " + sound.gameObject.name + " has no valid MySound.Type");

@@ -245,12 +245,12 @@ public class Actor : MonoBehaviour
         return gameObject.transform.position;
     }
 
-    public void SetLookDir(Vector3 dir, bool normalize)
+    public void SetLookDir(Vector3 dir, bool normalize = false)
     {
         SetLookDir(new Vector2(dir.x, dir.y), normalize);
     }
 
-    public void SetMoveAndLookDir(Vector2 dir, bool normalize)
+    public void SetMoveAndLookDir(Vector2 dir, bool normalize = false)
     {
         if (normalize)
         {
@@ -293,7 +293,7 @@ public class Actor : MonoBehaviour
         return dir2D;
     }
 
-    public void SetLookDir(Vector2 dir, bool normalize)
+    public void SetLookDir(Vector2 dir, bool normalize = false)
     {
         if (state == State.ConsumeAction || lookDirIsBlocked || ((dir.x == 0.0f) && (dir.y == 0.0f)))
         {
@@ -317,12 +317,12 @@ public class Actor : MonoBehaviour
         return (Vector3) lookDirection;
     }
 
-    public void SetMoveDirection(Vector3 moveDir, bool normalize)
+    public void SetMoveDirection(Vector3 moveDir, bool normalize = false)
     {
         SetMoveDirection(new Vector2(moveDir.x, moveDir.y), normalize);
     }
 
-    public void SetMoveDirection(Vector2 moveDir, bool normalize)
+    public void SetMoveDirection(Vector2 moveDir, bool normalize = false)
     {
         if (normalize)
         {

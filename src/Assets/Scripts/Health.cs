@@ -183,7 +183,7 @@ public class Health : MonoBehaviour {
 	/// +X means healing
 	/// </summary>
 	/// <param name="delta">Health change amount.</param>
-	public void ChangeHealth(float delta, bool ignoreTempInvi, Projectile projectile, Actor source = null) {
+	public void ChangeHealth(float delta, bool ignoreTempInvi, Projectile projectile = null, Actor source = null) {
 		if (delta < 0) {
 			if ((!ignoreTempInvi && this.IsInvincible) || this.permanentInvincible) {
 				return;

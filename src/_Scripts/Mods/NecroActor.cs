@@ -170,7 +170,7 @@ public class NecroActor : MonoBehaviour
 
 	void OnStateEnter(Actor.State actorState)
 	{
-		if (actorState == Actor.State.Idle)
+		if (actorState == Actor.State.None)
 		{
 			if (UnityEngine.Random.value < CHANCE_CAST_VOIDPORTAL_AFTER_TELEPORT && state == NecroState.CastingVoidPortal)
 			{

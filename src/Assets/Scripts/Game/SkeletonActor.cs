@@ -110,7 +110,7 @@ public class SkeletonActor : MonoBehaviour
 
 	private void OnEnterState(Actor.State state)
 	{
-		if (wasHidden && state == Actor.State.Normal)
+		if (wasHidden && state == Actor.State.None)
 		{
 			wasHidden = false;
 		}
@@ -234,7 +234,7 @@ public class SkeletonActor : MonoBehaviour
 			
 			actor.SetLookDir(toActorDir);
 
-			if (distTo < runAwayDistance && actor.GetState() == Actor.State.Normal)
+			if (distTo < runAwayDistance && actor.GetState() == Actor.State.None)
 			{
 				//run away (or stay)
 				if (dontMove)
@@ -451,7 +451,7 @@ public class SkeletonActor : MonoBehaviour
 
 	private bool TryDodge( Vector2 toTargetNormalized )
 	{
-		if (dodgeAction && curDodgeCooldown < 0 && actor.GetState() == Actor.State.Normal && aiActor.ClosestActorTarget.GetState() == Actor.State.Charging &&
+		if (dodgeAction && curDodgeCooldown < 0 && actor.GetState() == Actor.State.None && aiActor.ClosestActorTarget.GetState() == Actor.State.Charging &&
 			Random.value < dodgeChance)
 		{
 			//try dodge the attack of the actor

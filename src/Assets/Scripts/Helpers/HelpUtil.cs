@@ -13,7 +13,7 @@ public static class HelpUtil
     }
 
     // convert Vector2 to Vector3
-    public static Vector3 ToVec3(Vector2 vec2)
+    public static Vector3 ToVec3(this Vector2 vec2)
     {
         return new Vector3(vec2.x, vec2.y, 0);
     }
@@ -22,7 +22,7 @@ public static class HelpUtil
     // vec2 and return are not necessarily normalized
     // https://answers.unity.com/questions/65793/rotate-vector-by-90-degrees.html
     // "Perp rotates a point 90 degrees ccw around the origin"
-    public static Vector2 LeftPerpendicular(Vector2 vec2)
+    public static Vector2 LeftPerpendicular(this Vector2 vec2)
     {
         return new Vector2(-vec2.y, vec2.x);
     }
@@ -32,7 +32,7 @@ public static class HelpUtil
     // vec2 and return are not necessarily normalized
     // https://answers.unity.com/questions/65793/rotate-vector-by-90-degrees.html
     // Rotates a point 90 degrees cw around the origin
-    public static Vector2 RightPerpendicular(Vector2 vec2)
+    public static Vector2 RightPerpendicular(this Vector2 vec2)
     {
         return new Vector2(vec2.y, -vec2.x);
     }

@@ -178,7 +178,7 @@ public class Projectile : MonoBehaviour
         curLifeTime -= Time.fixedDeltaTime;
         if (curLifeTime <= 0f)
         {
-            if (mode == AttackAction.AttackMode.Cast)
+            if (mode == AttackAction.AttackMode.Instantiate)
             {
                 Destroy(gameObject);
             }

@@ -464,7 +464,7 @@ public class PlayerActor : MonoBehaviour
 
 	void UseCurrentQuickItem()
 	{
-		if (quickSlotItems.Count > 0 && playerActor.GetState() == Actor.State.Idle)
+		if (quickSlotItems.Count > 0 && playerActor.GetState() == Actor.State.None)
 		{
 			quickSlotItems[currentQuickSlotItemId].item.OnUse(this);
 			
@@ -544,7 +544,7 @@ public class PlayerActor : MonoBehaviour
 		SetDifficulty(saveGame.GetDifficulty());
 
 		if (spawnInfo.spawnType == LevelManager.SpawnInfo.SpawnType.Checkpoint ||
-			spawnInfo.spawnType == LevelManager.SpawnInfo.SpawnType.Default)
+			spawnInfo.spawnType == LevelManager.SpawnInfo.SpawnType.Unknown)
 		{
 			RefillHealthPotions();
 		}

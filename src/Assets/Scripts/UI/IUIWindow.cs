@@ -1,0 +1,10 @@
+public interface IUIWindow
+{
+    bool IsVisible();
+
+    void Show();
+
+    void Hide();
+
+    void Toggle();
+}
