@@ -167,7 +167,7 @@ public class GameAssets
         SpriteOn(boxVisual);
         worldTextBox = box.AddComponent<WorldTextBox>().Set("visualRoot", boxVisual).Set("text", Label("Text", boxVisual));
 
-        lootBag = MakeLootBag(prefabs, "Loot Bag", 0f, 0f, PickupItem.UseMode.OncePerLevel);
+        lootBag = MakeLootBag(prefabs, "Loot Drop", 0f, 0f, PickupItem.UseMode.OncePerLevel);
         healEffect = Obj("Heal Effect", prefabs);
         SpriteOn(healEffect);
         manaEffect = Obj("Mana Effect", prefabs);

@@ -79,9 +79,21 @@ public abstract class GameTest : IDisposable
         return log.ToString();
     }
 
+    // Puts the player there and the camera on it, so that mouse positions aim from there.
     protected static void MovePlayerTo(float x, float y)
     {
         PlayerActor.SetPosition(x, y);
         Host.RunFrames(1);
+        LevelManager.Instance.GetGameCamera().SetDirectlyToTarget();
+    }
+
+    protected static void EquipFromInventory(Item item, int set)
+    {
+        Play("press Pause", "wait 1");
+        while (!TextOf("ItemList").Contains("> " + item.GetItemName()))
+        {
+            Play("click NextItem");
+        }
+        Play("click EquipSet" + set, "press Pause", "wait 1");
     }
 }
