@@ -336,7 +336,7 @@ public class LevelManager : MonoBehaviour
         if (debugLoad)
         {
             debugLoad = false;
-            return new SpawnInfo(SpawnInfo.SpawnType.Unknown, false, new Vector3(savegame.playerPosX, savegame.playerPosY, 0f));
+            return new SpawnInfo(SpawnInfo.SpawnType.Unknown, true, new Vector3(savegame.playerPosX, savegame.playerPosY, 0f));
         }
 
 

@@ -64,6 +64,7 @@ public class UIGameOverScreen : MonoBehaviour
                     }
                     if (Input.anyKeyDown)
                     {
+                        LevelManager.Instance.GetPlayer().GetPlayerActor().RefillManaAndHealth();
                         SaveGameManager.Instance.SetSlotAndScene(SaveGameManager.Instance.GetCurrentLoadedSaveGame());
                     }
                 }
