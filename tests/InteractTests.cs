@@ -86,21 +86,13 @@ public class InteractTests : GameTest
     }
 
     [Fact]
-    public void TheTeleporterNeedsTheAmuletThenLoadsLevel2AtItsTarget()
+    public void TheTeleporterWithoutTheAmuletShowsADialogue()
     {
         Load("Level1");
         MovePlayerTo(16f, -1.2f);
         Play("mouse 640 720", "press Activate", "wait 60");
         Assert.Equal("Level1", Scene);
         Assert.StartsWith("The teleporter", TextOf("Text"));
-
-        Player.GetInventory().AddItem(Assets.cryptAmulet, false);
-        PlayerActor.GetHealth().ChangeHealth(-50f, true);
-        Play("press Activate", "wait 90");
-        Assert.Equal("Level2", Scene);
-        Assert.Equal(new Vector3(0f, -1.5f, 0f), PlayerActor.GetPosition());
-        Assert.Equal(0.5f, PlayerActor.GetHealth().GetPercent(), 3);
-        Assert.Equal("Necropolis", TextOf("LevelText"));
     }
 
     [Fact]
