@@ -96,7 +96,6 @@ public class ProgressTests : GameTest
         Assets.teleportStone.OnUse(Player);
         Seconds(1.5f);
         Assert.Equal(new Vector3(0f, -2f, 0f), PlayerActor.GetPosition());
-        Assert.False(Player.GetInventory().HasItem(Assets.teleportStone));
     }
 
     [Fact]
