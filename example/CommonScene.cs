@@ -148,7 +148,7 @@ public static class CommonScene
         healthGo.AddComponent<BleedOnHit>();
         healthGo.AddComponent<SoundOnHit>().Set("sounds", new[] { Sound("Hit 1", healthGo), Sound("Hit 2", healthGo) }).Set("randomize", false);
         visual.AddComponent<SpriteInviBlink>().Set("spriteRenderer", sprite).Set("health", health).Set("blinkColor", Color.red);
-        return actor.Set("actorInfo", info).Set("health", health).Set("visualRoot", visual).Set("actorAnimator", actorAnimator).Set("onDeathMode", onDeath);
+        return actor.Set("actorInfo", info).Set("sortPivot", root).Set("health", health).Set("visualRoot", visual).Set("actorAnimator", actorAnimator).Set("onDeathMode", onDeath);
     }
 
     public static AttackAction Attack(GameObject actor, Projectile projectile, float manaCost, Damage damage)

@@ -26,6 +26,7 @@ public static class Program
     {
         Host.SetPersistentDataPath(saveFolder);
         GameAssets.RegisterLayers();
+        Host.SetExecutionOrder(typeof(PlayerActor), -100);
         Host.RegisterScene("Menu", MenuScenes.Menu);
         Host.RegisterScene("Intro", MenuScenes.Intro);
         Host.RegisterScene("Level1", LevelScenes.Level1);

@@ -52,6 +52,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Exception> exceptions = new List<Exception>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
         internal static int suspendActivation;
         internal static string activeScene = string.Empty;
         internal static string pendingScene;
@@ -363,7 +364,11 @@ namespace UnityEngine
                     }
                 }
             }
-            return list;
+            if (executionOrder.Count == 0)
+            {
+                return list;
+            }
+            return new List<MonoBehaviour>(System.Linq.Enumerable.OrderBy(list, b => executionOrder.TryGetValue(b.GetType(), out int order) ? order : 0));
         }
 
         private static void Broadcast(string message)

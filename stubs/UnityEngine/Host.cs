@@ -18,6 +18,9 @@ namespace UnityEngine
 
         public static void LoadScene(string name) => Engine.LoadSceneNow(name);
 
+        // The project's script execution order: lower runs first; scripts not named run at 0.
+        public static void SetExecutionOrder(Type script, int order) => Engine.executionOrder[script] = order;
+
         public static void SetLayerName(int layer, string name) => LayerMask.layerNames[layer] = name;
 
         public static void SetScreen(int width, int height)
