@@ -78,8 +78,10 @@ public static class LevelScenes
         GameObject ravenDetector = Obj("Detector", raven, 0f, 0f, GameAssets.Detector);
         Circle(ravenDetector, 3f);
         raven.AddComponent<RavenActor>().Set("ravenAnimator", ravenAnimator).Set("moveSpeed", 4f).Set("minIdleTime", 1f).Set("maxIdleTime", 3f)
-            .Set("chanceStartRemove", 0f).Set("crowSound", Sound("Crow", raven))
+            .Set("chanceStartRemove", 0f).Set("crowSound", Sound("Crow", raven).Set("randomPitch", true).Set("minPitch", 0.8f).Set("maxPitch", 1.2f))
             .Set("detector", ravenDetector.AddComponent<ColliderDetector>().Set("desiredLayers", (LayerMask)(1 << GameAssets.Friendly)));
+
+        Sound("Wind", Obj("Ambience"), MySound.Type.Ambient).Set("playOnStart", true).Set("volume", 0.5f);
 
         Player(a, 0f, 0f);
         Cameras(a);
