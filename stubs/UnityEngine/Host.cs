@@ -23,12 +23,6 @@ namespace UnityEngine
 
         public static void SetLayerName(int layer, string name) => LayerMask.layerNames[layer] = name;
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         public static void SetPersistentDataPath(string path) => Application.persistentDataPath = path;
 
         public static void SetJoystickNames(params string[] names) => Input.joystickNames = names;

@@ -287,7 +287,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers)
         {
-            localRotation = localRotation * Quaternion.Euler(eulers);
+            localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
         }
     }
 

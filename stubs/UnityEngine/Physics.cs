@@ -24,7 +24,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float drag;
-        public float angularDrag = 0.05f;
         public float mass = 1f;
 
         public Vector2 position
@@ -54,14 +53,13 @@ namespace UnityEngine
             position += velocity * dt;
             transform.Rotate(new Vector3(0f, 0f, angularVelocity * dt));
             velocity *= 1f / (1f + drag * dt);
-            angularVelocity *= 1f / (1f + angularDrag * dt);
+            angularVelocity *= 1f / (1f + drag * dt);
         }
     }
 
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger = true;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -124,7 +122,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
 
         internal override Vector2 HalfExtents
         {
@@ -153,8 +151,6 @@ namespace UnityEngine
             ignoredLayers[layer1, layer2] = ignore;
             ignoredLayers[layer2, layer1] = ignore;
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers[layer1, layer2];
 
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {

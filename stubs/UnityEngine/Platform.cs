@@ -36,7 +36,6 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) => GetAxisRaw(axisName);
         public static float GetAxisRaw(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
-        public static bool GetButton(string buttonName) => held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => up.Contains(buttonName);
         public static bool GetKey(KeyCode key) => held.Contains(key.ToString());

@@ -99,11 +99,8 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; private set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         public void SetSelectedGameObject(GameObject selected)
         {
-            currentSelectedGameObject = selected;
         }
 
         private void OnEnable()
