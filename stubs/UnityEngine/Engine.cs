@@ -336,7 +336,7 @@ namespace UnityEngine
                 }
                 object waiting = coroutine.waitingFor;
                 bool resume = endOfFrame
-                    ? waiting is WaitForEndOfFrame
+                    ? waiting is WaitForEndOfFrame && coroutine.yieldFrame < Time.frameCount
                     : waiting is WaitForSeconds ? coroutine.resumeAt <= Time.time : !(waiting is WaitForEndOfFrame) && coroutine.yieldFrame < Time.frameCount;
                 if (resume)
                 {
