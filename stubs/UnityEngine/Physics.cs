@@ -144,7 +144,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         private static readonly bool[,] ignoredLayers = new bool[32, 32];
-        private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        private static List<(Collider2D, Collider2D)> contacts = new List<(Collider2D, Collider2D)>();
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
@@ -194,7 +194,7 @@ namespace UnityEngine
                 }
             }
             List<Collider2D> colliders = ActiveColliders();
-            HashSet<(Collider2D, Collider2D)> current = new HashSet<(Collider2D, Collider2D)>();
+            List<(Collider2D, Collider2D)> current = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 Collider2D a = colliders[i];
@@ -209,11 +209,13 @@ namespace UnityEngine
                     }
                 }
             }
-            HashSet<(Collider2D, Collider2D)> previous = contacts;
+            HashSet<(Collider2D, Collider2D)> before = new HashSet<(Collider2D, Collider2D)>(contacts);
+            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>(current);
+            List<(Collider2D, Collider2D)> previous = contacts;
             contacts = current;
             foreach ((Collider2D a, Collider2D b) in current)
             {
-                if (!previous.Contains((a, b)) && !previous.Contains((b, a)))
+                if (!before.Contains((a, b)) && !before.Contains((b, a)))
                 {
                     Send(a, b, "OnTriggerEnter2D");
                 }
@@ -221,7 +223,7 @@ namespace UnityEngine
             }
             foreach ((Collider2D a, Collider2D b) in previous)
             {
-                if (!current.Contains((a, b)) && !current.Contains((b, a)))
+                if (!now.Contains((a, b)) && !now.Contains((b, a)))
                 {
                     Send(a, b, "OnTriggerExit2D");
                 }
