@@ -8,19 +8,19 @@ using UnityEngine;
 public class VoidPortal : MonoBehaviour
 {
 	[SerializeField]
-	Projectile projectile;
+	private Projectile projectile;
 	[SerializeField]
-	DamageSource damageSource;
+	private DamageSource damageSource;
 	[SerializeField]
-	SpriteRenderer visual;
+	private SpriteRenderer visual;
 	[SerializeField]
-	float appearTime = 1f;
+	private float appearTime = 1f;
 	[SerializeField]
-	float openTime = 1f;
+	private float openTime = 1f;
 	[SerializeField]
-	float disappearTime = 0.5f;
+	private float disappearTime = 0.5f;
 
-	float appearDisappearSpeedIncrease = 1f;
+	private float appearDisappearSpeedIncrease = 1f;
 
 	public Projectile GetProjectile()
 	{
@@ -37,7 +37,7 @@ public class VoidPortal : MonoBehaviour
 		StartCoroutine(PortalRoutine());
 	}
 
-	IEnumerator PortalRoutine()
+	private IEnumerator PortalRoutine()
 	{
 		damageSource.SetEnabled(false);
 		float duration = appearTime / appearDisappearSpeedIncrease;
@@ -59,7 +59,7 @@ public class VoidPortal : MonoBehaviour
 		Destroy(gameObject);
 	}
 
-	void SetAlpha(float alpha)
+	private void SetAlpha(float alpha)
 	{
 		Color color = visual.color;
 		color.a = alpha;
