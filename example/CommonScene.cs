@@ -153,9 +153,15 @@ public static class CommonScene
 
     public static AttackAction Attack(GameObject actor, Projectile projectile, float manaCost, Damage damage)
     {
-        return Obj("Attack", actor).AddComponent<AttackAction>().Set("spawnPrefab", projectile).Set("damage", damage).Set("manaCost", manaCost)
-            .Set("percentTrigger", 0.3f).Set("startAnimationTime", 0.3f).Set("chargeAnimationTime", 0.3f).Set("releaseAnimationTime", 0.3f)
-            .Set("maxChargeTime", 0.3f);
+        return AttackOn(Obj("Attack", actor), projectile, manaCost, damage, 0.3f, 0.3f, 0.3f);
+    }
+
+    // An AttackAction on go; its charge animation time is also its longest charge.
+    public static AttackAction AttackOn(GameObject go, Projectile projectile, float manaCost, Damage damage, float startTime, float chargeTime, float releaseTime)
+    {
+        return go.AddComponent<AttackAction>().Set("spawnPrefab", projectile).Set("damage", damage).Set("manaCost", manaCost)
+            .Set("percentTrigger", 0.3f).Set("startAnimationTime", startTime).Set("chargeAnimationTime", chargeTime)
+            .Set("releaseAnimationTime", releaseTime).Set("maxChargeTime", chargeTime);
     }
 
     public static AIActor Ai(GameObject root, Actor actor, float aggroRadius)

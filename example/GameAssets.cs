@@ -342,10 +342,8 @@ public class GameAssets
         GameObject hand = Obj(name, prefabs);
         SpriteOn(hand);
         hand.AddComponent<ZOrderDynamic>();
-        hand.AddComponent<AttackAction>().Set("spawnPrefab", projectile).Set("damage", damage).Set("manaCost", manaCost)
-            .Set("percentTrigger", 0.3f).Set("maxChargeTime", 1f).Set("startAnimationTime", startTime).Set("chargeAnimationTime", chargeTime)
-            .Set("releaseAnimationTime", releaseTime).Set("minManaRecharge", 0.05f).Set("maxManaRecharge", 0.1f)
-            .Set("triggerSound", Sound("Swing", hand));
+        CommonScene.AttackOn(hand, projectile, manaCost, damage, startTime, chargeTime, releaseTime)
+            .Set("minManaRecharge", 0.05f).Set("maxManaRecharge", 0.1f).Set("triggerSound", Sound("Swing", hand));
         return hand;
     }
 

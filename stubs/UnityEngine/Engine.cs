@@ -405,7 +405,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.frameCount++;
-            Input.BeginFrame();
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             RunStarts();

@@ -64,10 +64,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void BeginFrame()
-        {
-        }
-
         internal static void EndFrame()
         {
             down.Clear();
