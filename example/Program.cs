@@ -69,11 +69,24 @@ public static class Program
                 }
                 break;
             case "type":
+                if (!Host.Find(arg))
+                {
+                    output.WriteLine("Nothing to type into: " + arg);
+                    break;
+                }
                 Host.Find(arg).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
                 break;
             case "hover":
             case "unhover":
+                if (!Host.Find(Name(words)))
+                {
+                    output.WriteLine("Nothing to hover: " + Name(words));
+                    break;
+                }
                 Host.Hover(Host.Find(Name(words)), words[0] == "hover");
+                break;
+            case "joystick":
+                Host.SetJoystickNames(words.Length > 1 ? new[] { Name(words) } : new string[0]);
                 break;
             case "screen":
                 output.Write(Screen());

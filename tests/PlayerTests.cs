@@ -23,13 +23,13 @@ public class PlayerTests : GameTest
         Play("axis MoveX 1", "wait 60", "axis MoveX 0", "wait 1");
         Assert.InRange(PlayerActor.GetPosition().x - start, 3.1f, 3.5f);
 
-        Host.SetJoystickNames("Gamepad");
+        Play("joystick Gamepad");
         Seconds(2.1f);
         Play("axis LookX -0.2", "wait 2");
         Assert.True(PlayerActor.GetLookDirection().x > 0.9f);
         Play("axis LookX -1", "wait 2");
         Assert.True(PlayerActor.GetLookDirection().x < -0.9f);
-        Host.SetJoystickNames();
+        Play("joystick");
         Seconds(2.1f);
         Assert.False(JoystickManager.IsJoystickConnected);
     }

@@ -24,7 +24,7 @@ public class ProgressTests : GameTest
         Assert.True(Host.Find("LevelUp").activeSelf);
         Assert.Equal(1f, PlayerActor.GetHealth().GetPercent());
 
-        Play("press Pause", "wait 2", "click IncreaseResistance", "click IncreaseWillpower", "click IncreasePower");
+        Play("press Pause", "wait 1", "click IncreaseResistance", "click IncreaseWillpower", "click IncreasePower");
         Assert.Equal("3", TextOf("UnspentPoints"));
         Assert.Equal("115/115", TextOf("HealthValue"));
         Assert.Equal(110f, PlayerActor.GetMaxMana(), 3);

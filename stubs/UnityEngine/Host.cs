@@ -66,8 +66,10 @@ namespace UnityEngine
 
         public static List<GameObject> ActiveObjects() => Engine.objects.FindAll(go => go && go.activeInHierarchy);
 
+        // Pointer events come inside a frame, after the pending Start calls, as Unity's EventSystem sends them.
         public static bool Click(GameObject target)
         {
+            Engine.RunStarts();
             Button button = target ? target.GetComponent<Button>() : null;
             if (!button || !button.isActiveAndEnabled)
             {
@@ -83,6 +85,11 @@ namespace UnityEngine
 
         public static void Hover(GameObject target, bool enter)
         {
+            Engine.RunStarts();
+            if (!target.activeInHierarchy)
+            {
+                return;
+            }
             foreach (Component component in target.GetComponents<Component>())
             {
                 if (enter && component is IPointerEnterHandler enterHandler)
