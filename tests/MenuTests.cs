@@ -70,7 +70,9 @@ public class MenuTests : GameTest
         Assert.Equal("Power: +5% damage", TextOf("TooltipText"));
         Play("unhover IncreasePower", "hover IncreaseSwiftness", "wait 1");
         Assert.Equal("Swiftness: +2.5% speed, +2.5% attack speed", TextOf("TooltipText"));
-        Play("unhover IncreaseSwiftness", "wait 1");
+        Play("unhover IncreaseSwiftness", "hover IncreaseResistance", "wait 1");
+        Assert.Equal("Resistance: +15% health", TextOf("TooltipText"));
+        Play("unhover IncreaseResistance", "wait 1");
         Assert.False(Host.Find("Tooltip").activeSelf);
     }
 

@@ -17,7 +17,7 @@ public class TooltipText : ScriptableObject
         }
         else if (type == Type.Resistance)
         {
-            res = res.Replace("{0}", 15.000001f.ToString());
+            res = res.Replace("{0}", 15.000001f.ToString("G7"));
         }
         else if (type == Type.Swiftness)
         {
