@@ -22,6 +22,24 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void ASkeletonLetsAFarTargetGoThenStrikesBackAtItsAttacker()
+    {
+        Load("Level1");
+        EquipFromInventory(Assets.fireball, 1);
+        AIActor skeleton = Find<AIActor>("Skeleton");
+        MovePlayerTo(18f, -2f);
+        Seconds(2.5f);
+        Assert.Equal(PlayerActor, skeleton.ClosestActorTarget);
+        MovePlayerTo(skeleton.transform.position.x - 9f, skeleton.transform.position.y);
+        Seconds(1f);
+        Assert.False(skeleton.ClosestActorTarget);
+        MovePlayerTo(skeleton.transform.position.x - 8.5f, skeleton.transform.position.y);
+        Play("mouse 1280 360", "press SpellAttack");
+        Seconds(2.5f);
+        Assert.InRange((skeleton.transform.position - PlayerActor.transform.position).magnitude, 0f, 5f);
+    }
+
+    [Fact]
     public void AKilledEnemyGivesExpDropsItsLootAndLeavesACorpse()
     {
         Load("Level1");

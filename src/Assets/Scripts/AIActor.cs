@@ -53,6 +53,7 @@ public class AIActor : MonoBehaviour {
 
 	public void ResetClosestTarget() {
 		closestTarget = null;
+		ClosestActorTarget = null;
 	}
 
 	// Use this for initialization

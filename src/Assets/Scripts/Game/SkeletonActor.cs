@@ -265,7 +265,7 @@ public class SkeletonActor : MonoBehaviour
 			}
 			else
 			{
-				if (distTo > attackRange)
+				if (distTo > attackRange && distTo <= loseTargetDistance)
 				{
 					//approach
 					if (allowMovementChange)
@@ -368,7 +368,6 @@ public class SkeletonActor : MonoBehaviour
 				return;
 			}
 
-			dir = dir/distance;
 
 			if (!dontMove)
 			{
