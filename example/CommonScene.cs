@@ -63,7 +63,7 @@ public static class CommonScene
         UIInventory inventory = inventoryGo.AddComponent<UIInventory>().Set("windowRoot", window).Set("pickUpText", pickUp)
             .Set("listText", Label("ItemList", window)).Set("descriptionText", Label("ItemDescription", window))
             .Set("previousButton", Button("PreviousItem", window)).Set("nextButton", Button("NextItem", window))
-            .Set("useButton", Button("UseItem", window)).Set("quickSlotButton", Button("QuickSlotItem", window))
+            .Set("quickSlotButton", Button("QuickSlotItem", window))
             .Set("equipSetButtons", new[] { Button("EquipSet1", window), Button("EquipSet2", window), Button("EquipSet3", window) });
         window.SetActive(false);
 

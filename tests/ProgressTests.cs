@@ -13,6 +13,23 @@ public class ProgressTests : GameTest
         }
     }
 
+    // Puts the item into the quick slots, turns the quick bar to it and uses it.
+    private static void UseFromQuickSlot(Item item)
+    {
+        Play("press Pause", "wait 1");
+        Select(item);
+        Play("click QuickSlotItem", "press Pause", "wait 1");
+        for (int i = 0; i < 10 && Find<UnityEngine.UI.Image>("CurQuickItem").sprite != item.GetItemIconSprite(); i++)
+        {
+            Play("axis NextItem 1", "wait 1", "axis NextItem 0", "wait 1");
+        }
+        Play("press UseItem", "wait 1");
+        while (PlayerActor.GetState() != Actor.State.None)
+        {
+            Play("wait 1");
+        }
+    }
+
     [Fact]
     public void J7_ExpPastTheHurdleLevelsUpAndPointsSpentRaiseHealthAndAreSaved()
     {
@@ -70,19 +87,14 @@ public class ProgressTests : GameTest
     public void UsableItemsHealOverTimeRestoreManaGrantPointsPlayMusicAndReturnToTheCheckpoint()
     {
         Load("Level1");
-        Play("press Pause", "wait 1");
-        Select(Assets.skillPoint);
-        Play("click UseItem");
+        UseFromQuickSlot(Assets.skillPoint);
         PlayerActor.GetHealth().ChangeHealth(-80f, true);
         PlayerActor.ChangeMana(-80f, false);
-        foreach (Item item in new[] { Assets.regenerationPotion, Assets.healthAndManaPotion, Assets.musicBox })
-        {
-            Select(item);
-            Play("click UseItem");
-        }
-        Play("press Pause", "wait 1");
+        UseFromQuickSlot(Assets.healthAndManaPotion);
         Assert.Equal(50f, PlayerActor.GetHealth().CurrentHealth, 3);
         Assert.Equal(50f, PlayerActor.GetCurMana(), 3);
+        UseFromQuickSlot(Assets.musicBox);
+        UseFromQuickSlot(Assets.regenerationPotion);
         Assert.Equal(6, Save.playerUnspendAtrributePoints);
         Assert.True(Host.Find("Heal Effect(Clone)").activeSelf);
         Assert.True(Find<AudioSource>("Music Box Tune(Clone)").isPlaying);

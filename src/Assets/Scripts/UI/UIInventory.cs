@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The inventory window: lists the item stacks, describes the selected one and lets the player use it,
+/// The inventory window: lists the item stacks, describes the selected one and lets the player
 /// equip it into a set or put it into the quick slots. The pick-up text shows while the window is hidden.
 /// </summary>
-public class UIInventory : MonoBehaviour, IUIWindow
+public class UIInventory : MonoBehaviour
 {
     private const float PICK_UP_FADE_TIME = 0.25f;
     private const float PICK_UP_STAY_TIME = 1.5f;
@@ -17,7 +17,6 @@ public class UIInventory : MonoBehaviour, IUIWindow
     [SerializeField] private Text pickUpText;
     [SerializeField] private Button previousButton;
     [SerializeField] private Button nextButton;
-    [SerializeField] private Button useButton;
     [SerializeField] private Button quickSlotButton;
     [SerializeField] private Button[] equipSetButtons;
 
@@ -29,7 +28,6 @@ public class UIInventory : MonoBehaviour, IUIWindow
     {
         previousButton.onClick.AddListener(SelectPrevious);
         nextButton.onClick.AddListener(SelectNext);
-        useButton.onClick.AddListener(UseSelected);
         quickSlotButton.onClick.AddListener(ToggleQuickSlot);
         for (int i = 0; i < equipSetButtons.Length; i++)
         {
@@ -136,15 +134,6 @@ public class UIInventory : MonoBehaviour, IUIWindow
         Refresh();
     }
 
-    private void UseSelected()
-    {
-        Item item = GetSelectedItem();
-        if (item && item.GetItemType() == Item.ItemType.Usable)
-        {
-            item.OnUse(LevelManager.Instance.GetPlayer());
-        }
-    }
-
     private void EquipSelected(PlayerActor.EquipSet set)
     {
         EquipableItem item = GetSelectedItem() as EquipableItem;
@@ -163,11 +152,6 @@ public class UIInventory : MonoBehaviour, IUIWindow
         }
     }
 
-    public bool IsVisible()
-    {
-        return windowRoot.activeSelf;
-    }
-
     public void Show()
     {
         windowRoot.SetActive(true);
@@ -177,17 +161,5 @@ public class UIInventory : MonoBehaviour, IUIWindow
     public void Hide()
     {
         windowRoot.SetActive(false);
-    }
-
-    public void Toggle()
-    {
-        if (IsVisible())
-        {
-            Hide();
-        }
-        else
-        {
-            Show();
-        }
     }
 }
