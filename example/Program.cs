@@ -69,21 +69,23 @@ public static class Program
                 }
                 break;
             case "type":
-                if (!Host.Find(arg))
+                GameObject field = Host.Find(arg);
+                if (!field)
                 {
                     output.WriteLine("Nothing to type into: " + arg);
                     break;
                 }
-                Host.Find(arg).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
+                field.GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
                 break;
             case "hover":
             case "unhover":
-                if (!Host.Find(Name(words)))
+                GameObject hovered = Host.Find(Name(words));
+                if (!hovered)
                 {
                     output.WriteLine("Nothing to hover: " + Name(words));
                     break;
                 }
-                Host.Hover(Host.Find(Name(words)), words[0] == "hover");
+                Host.Hover(hovered, words[0] == "hover");
                 break;
             case "joystick":
                 Host.SetJoystickNames(words.Length > 1 ? new[] { Name(words) } : new string[0]);

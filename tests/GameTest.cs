@@ -87,13 +87,16 @@ public abstract class GameTest : IDisposable
         LevelManager.Instance.GetGameCamera().SetDirectlyToTarget();
     }
 
-    protected static void EquipFromInventory(Item item, int set)
+    protected static void EquipFromInventory(Item item, int set) => ClickInInventory(item, "EquipSet" + set);
+
+    // Opens the inventory, selects the item, clicks that button and closes the inventory.
+    protected static void ClickInInventory(Item item, string button)
     {
         Play("press Pause", "wait 1");
         while (!TextOf("ItemList").Contains("> " + item.GetItemName()))
         {
             Play("click NextItem");
         }
-        Play("click EquipSet" + set, "press Pause", "wait 1");
+        Play("click " + button, "press Pause", "wait 1");
     }
 }

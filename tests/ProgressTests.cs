@@ -5,20 +5,10 @@ using Xunit;
 // Levels and attributes (J7), inventory and items (J9), saving and loading (J10).
 public class ProgressTests : GameTest
 {
-    private static void Select(Item item)
-    {
-        while (!TextOf("ItemList").Contains("> " + item.GetItemName()))
-        {
-            Play("click NextItem");
-        }
-    }
-
     // Puts the item into the quick slots, turns the quick bar to it and uses it.
     private static void UseFromQuickSlot(Item item)
     {
-        Play("press Pause", "wait 1");
-        Select(item);
-        Play("click QuickSlotItem", "press Pause", "wait 1");
+        ClickInInventory(item, "QuickSlotItem");
         for (int i = 0; i < 10 && Find<UnityEngine.UI.Image>("CurQuickItem").sprite != item.GetItemIconSprite(); i++)
         {
             Play("axis NextItem 1", "wait 1", "axis NextItem 0", "wait 1");
@@ -71,9 +61,7 @@ public class ProgressTests : GameTest
         Assert.Equal("1", TextOf("EquipSet"));
         Assert.False(Find<UnityEngine.UI.Image>("SpellIcon").enabled);
 
-        Play("press Pause", "wait 1");
-        Select(Assets.manaPotion);
-        Play("click QuickSlotItem", "press Pause", "wait 1");
+        ClickInInventory(Assets.manaPotion, "QuickSlotItem");
         Assert.Contains("Mana Potion x2 [Q]", TextOf("ItemList"));
         Play("axis NextItem 1", "wait 1", "axis NextItem 0", "wait 1");
         Assert.Same(Assets.manaPotion.GetItemIconSprite(), Find<UnityEngine.UI.Image>("CurQuickItem").sprite);
@@ -127,9 +115,7 @@ public class ProgressTests : GameTest
     {
         Load("Level1");
         EquipFromInventory(Assets.sword, 1);
-        Play("press Pause", "wait 1");
-        Select(Assets.manaPotion);
-        Play("click QuickSlotItem", "press Pause", "wait 1");
+        ClickInInventory(Assets.manaPotion, "QuickSlotItem");
         Player.GetInventory().RemoveItem(Assets.manaPotion);
         Player.GetInventory().AddItem(Assets.gateKey, false);
         PlayerActor.AddExp(40);
