@@ -269,7 +269,7 @@ public static class CommonScene
         return root.AddComponent<SkeletonActor>().Set("lightObject", Obj("Light", root))
             .Set("attackAction", Attack(root, a.enemySlash, 0f, new Damage { minDmg = 5f, maxDmg = 8f }))
             .Set("dodgeAction", dodge.AddComponent<DodgeAction>().Set("cooldown", 1f).Set("force", 5f).Set("dodgeAnimationTime", 0.3f))
-            .Set("attackRange", 1.5f).Set("runAwayDistance", 0.8f).Set("startOnFloor", true).Set("waitForTrigger", waitForTrigger)
+            .Set("attackRange", 1.5f).Set("runAwayDistance", 0.8f).Set("startOnFloor", waitForTrigger).Set("waitForTrigger", waitForTrigger)
             .Set("allowMovementChange", true).Set("allowIdle", true)
             .Set("movementPatterns", new[]
             {

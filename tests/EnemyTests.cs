@@ -5,38 +5,39 @@ using Xunit;
 public class EnemyTests : GameTest
 {
     [Fact]
-    public void J6_TheSkeletonRisesApproachesAndHitsThePlayer()
+    public void J6_TheSkeletonApproachesAndHitsThePlayer()
     {
         Load("Level1");
         Actor skeleton = Host.Find("Skeleton").GetComponent<Actor>();
-        Seconds(1.5f);
-        Assert.Equal(Actor.State.Hidden, skeleton.GetState());
         MovePlayerTo(18f, 0f);
         for (int i = 0; i < 20 && PlayerActor.GetHealth().GetPercent() == 1f; i++)
         {
             Seconds(0.5f);
         }
-        Assert.NotEqual(Actor.State.Hidden, skeleton.GetState());
         Assert.True(skeleton.GetPosition().x < 21.5f);
         Assert.True(PlayerActor.GetHealth().GetPercent() < 1f);
     }
 
     [Fact]
-    public void ASkeletonLetsAFarTargetGoThenStrikesBackAtItsAttacker()
+    public void ASkeletonThatHasNotNoticedThePlayerComesAtItsAttacker()
     {
         Load("Level1");
         EquipFromInventory(Assets.fireball, 1);
-        AIActor skeleton = Find<AIActor>("Skeleton");
-        MovePlayerTo(18f, -2f);
+        Actor skeleton = Host.Find("Skeleton").GetComponent<Actor>();
+        // It wanders, so a shot can miss: shoot again from 8 away until one hits.
+        for (int shot = 0; shot < 5 && skeleton.GetHealth().GetPercent() == 1f; shot++)
+        {
+            MovePlayerTo(skeleton.GetPosition().x - 8f, skeleton.GetPosition().y);
+            Play("mouse 1280 360", "press SpellAttack");
+            for (int i = 0; i < 90 && skeleton.GetHealth().GetPercent() == 1f; i++)
+            {
+                Play("wait 1");
+            }
+        }
+        Assert.False(Find<AIActor>("Skeleton").ClosestActorTarget);
+        Assert.InRange((skeleton.GetPosition() - PlayerActor.GetPosition()).magnitude, 7f, 10f);
         Seconds(2.5f);
-        Assert.Equal(PlayerActor, skeleton.ClosestActorTarget);
-        MovePlayerTo(skeleton.transform.position.x - 9f, skeleton.transform.position.y);
-        Seconds(1f);
-        Assert.False(skeleton.ClosestActorTarget);
-        MovePlayerTo(skeleton.transform.position.x - 8.5f, skeleton.transform.position.y);
-        Play("mouse 1280 360", "press SpellAttack");
-        Seconds(2.5f);
-        Assert.InRange((skeleton.transform.position - PlayerActor.transform.position).magnitude, 0f, 5f);
+        Assert.InRange((skeleton.GetPosition() - PlayerActor.GetPosition()).magnitude, 0f, 5f);
     }
 
     [Fact]
@@ -132,13 +133,17 @@ public class EnemyTests : GameTest
     public void TheSkeletonArmyWakesItsSkeletonsSharesOneBarAndPaysAtTheEnd()
     {
         Load("Level2");
+        Transform army = Host.Find("Skeleton Army").transform;
+        SkeletonActor[] skeletons = { army.GetChild(0).GetComponent<SkeletonActor>(), army.GetChild(1).GetComponent<SkeletonActor>(), army.GetChild(2).GetComponent<SkeletonActor>() };
+        Seconds(1f);
         MovePlayerTo(14f, -0.5f);
         Seconds(1f);
         Assert.Equal("Skeleton Army", TextOf("BossName"));
         Assert.Equal(1f, Find<UnityEngine.UI.Slider>("BossBar").value);
         Assert.False(Host.Find("Arena Gate").GetComponent<Gate>().IsOpen);
-        Transform army = Host.Find("Skeleton Army").transform;
-        SkeletonActor[] skeletons = { army.GetChild(0).GetComponent<SkeletonActor>(), army.GetChild(1).GetComponent<SkeletonActor>(), army.GetChild(2).GetComponent<SkeletonActor>() };
+        Seconds(2.5f);
+        Actor risen = System.Array.Find(skeletons, s => s.GetActor().GetState() != Actor.State.Hidden).GetActor();
+        Assert.InRange((risen.GetPosition() - PlayerActor.GetPosition()).magnitude, 0f, 3.5f);
         skeletons[0].GetActor().GetHealth().ChangeHealth(-1000f, true, null, PlayerActor);
         Assert.Equal(2f / 3f, Find<UnityEngine.UI.Slider>("BossBar").value, 3);
         Assert.Equal(0, PlayerActor.GetExp());

@@ -53,7 +53,6 @@ public class AIActor : MonoBehaviour {
 
 	public void ResetClosestTarget() {
 		closestTarget = null;
-		ClosestActorTarget = null;
 	}
 
 	// Use this for initialization

@@ -265,7 +265,7 @@ public class SkeletonActor : MonoBehaviour
 			}
 			else
 			{
-				if (distTo > attackRange && distTo <= loseTargetDistance)
+				if (distTo > attackRange)
 				{
 					//approach
 					if (allowMovementChange)
@@ -367,7 +367,6 @@ public class SkeletonActor : MonoBehaviour
 				aiActor.ResetLastAttacker();
 				return;
 			}
-
 
 			if (!dontMove)
 			{
