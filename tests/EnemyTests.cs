@@ -34,7 +34,7 @@ public class EnemyTests : GameTest
                 Play("wait 1");
             }
         }
-        Assert.False(Find<AIActor>("Skeleton").ClosestActorTarget);
+        Assert.False(skeleton.GetComponent<AIActor>().ClosestActorTarget);
         Assert.InRange((skeleton.GetPosition() - PlayerActor.GetPosition()).magnitude, 7f, 10f);
         Seconds(2.5f);
         Assert.InRange((skeleton.GetPosition() - PlayerActor.GetPosition()).magnitude, 0f, 5f);
