@@ -62,6 +62,18 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void AStartWithoutTheDebugSlotWritesItAgainAsSlot0()
+    {
+        Load("Menu");
+        File.Move(Path.Combine(folder, "slot_00.sav"), Path.Combine(folder, "slot_01.sav"));
+        Host.Reset();
+        Program.Setup(folder);
+        Load("Menu");
+        Assert.Equal(0, Save.slot);
+        Assert.True(File.Exists(Path.Combine(folder, "slot_00.sav")));
+    }
+
+    [Fact]
     public void J21_HoveringAnAttributeShowsItsTooltipWithThePercentages()
     {
         Load("Menu");

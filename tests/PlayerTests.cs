@@ -47,6 +47,10 @@ public class PlayerTests : GameTest
         Assert.NotNull(Host.Find("Blood Splatter(Clone)"));
         Assert.True(dummy.GetPosition().y < -10f);
         Assert.True(Host.Find("ManaHitEffect").activeSelf);
+
+        Play("wait 60");
+        dummy.GetHealth().ChangeHealth(-5f, false);
+        Assert.Equal("5", TextOf("Number"));
     }
 
     [Fact]
@@ -77,5 +81,9 @@ public class PlayerTests : GameTest
 
         Play("mouse 1280 360", "wait 2", "press Dodge", "wait 3");
         Assert.True(PlayerActor.GetRigidBody().velocity.x < -1f);
+
+        // still cooling down: no second dodge
+        Play("mouse 0 360", "wait 40", "press Dodge", "wait 3");
+        Assert.InRange(PlayerActor.GetRigidBody().velocity.x, -1f, 1f);
     }
 }

@@ -55,12 +55,16 @@ public class WorldTests : GameTest
         Assert.NotNull(path);
         Assert.Same(grid.GetNodeFromPos(new Vector2(3f, -5f)), path[0]);
         Assert.Same(grid.GetNodeFromPos(new Vector2(3f, -1f)), path[path.Count - 1]);
+        float length = 0f;
         for (int i = 1; i < path.Count; i++)
         {
             Assert.True(path[i].IsWalkable);
             Assert.InRange(Mathf.Abs(path[i].IdX - path[i - 1].IdX), 0, 1);
             Assert.InRange(Mathf.Abs(path[i].IdY - path[i - 1].IdY), 0, 1);
+            length += new Vector2(path[i].IdX - path[i - 1].IdX, path[i].IdY - path[i - 1].IdY).magnitude;
         }
+        // the shortest way round the wall's end: six diagonal steps and two straight ones
+        Assert.Equal(6f * Mathf.Sqrt(2f) + 2f, length, 3);
     }
 
     [Fact]

@@ -415,7 +415,10 @@ public class Actor : MonoBehaviour
         {
             baseMana = actorInfo.GetBaseMana();
             baseSpeed = actorInfo.GetBaseSpeed();
-            health.SetBaseHealth(actorInfo.GetBaseHealth());
+            if (health)
+            {
+                health.SetBaseHealth(actorInfo.GetBaseHealth());
+            }
 
             if (!setAttributes)
             {
@@ -426,6 +429,14 @@ public class Actor : MonoBehaviour
 
         obstacleCollider = GetComponent<Collider2D>();
         curMana = startManaPercent * GetMaxMana();
+    }
+
+    private void OnDestroy()
+    {
+        if (lookFeedbackInstance)
+        {
+            Destroy(lookFeedbackInstance.gameObject);
+        }
     }
 
     private void FixedUpdate() 

@@ -57,7 +57,7 @@ public class DamageText : MonoBehaviour {
 
 		// Just so we know that even damage larger than -1 but smaller than 0
 		// will produce at least one point of damage text
-		number += 1 * Mathf.Sign(number);
+		number = Mathf.Sign(number) * Mathf.Ceil(Mathf.Abs(number));
 		// in case we already have a damage text available, we will re-use it last minute and use it again
 		if (pool.Count > 0) {
 			instance = pool.Dequeue();

@@ -58,7 +58,7 @@ public class DestroySplitter : MonoBehaviour {
 
 	private void OnZeroHealth(Health arg0, float arg1, Actor source) {
 		if(splitterObjects.Length > 0) {
-			int num = Random.Range(minNumSplitter, maxNumSplitter);
+			int num = Random.Range(minNumSplitter, maxNumSplitter + 1);
 			for(int i = 0; i < num; i++) {
 				GameObject splitterObject = splitterObjects[Random.Range(0, splitterObjects.Length)];
 				GameObject instantiatedObj = Instantiate(splitterObject);

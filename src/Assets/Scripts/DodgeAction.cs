@@ -72,6 +72,6 @@ public class DodgeAction : ActorAction {
 	}
 
 	public override bool CanBeTriggered() {
-		return true;
+		return curCooldown <= 0;
     }
 }

@@ -35,6 +35,7 @@ public class WorldTextBox : MonoBehaviour
     {
         this.dialogue = dialogue;
         gameObject.SetActive(true);
+        visualRoot.SetActive(true);
         StartPart(0);
     }
 

@@ -81,9 +81,9 @@ public class AlphaAnimation : MonoBehaviour
 	{
 		Apply();
 		curTime += Time.deltaTime;
-		if (curTime >= Mathf.PI*2)
+		if (curTime >= Mathf.PI*2/speed)
 		{
-			curTime -= Mathf.PI*2;
+			curTime -= Mathf.PI*2/speed;
 		}
 	}
 }

@@ -19,9 +19,9 @@ public class ScaleAnimation : MonoBehaviour
 	void Update()
 	{
 		curTime += Time.deltaTime;
-		if (curTime >= Mathf.PI*2)
+		if (curTime >= Mathf.PI*2/speed)
 		{
-			curTime -= Mathf.PI*2;
+			curTime -= Mathf.PI*2/speed;
 		}
 		float sinVal = Mathf.Sin(curTime*speed + offset );
 		sinVal = sinVal*.5f + .5f;

@@ -69,11 +69,10 @@ public class SkeletonArmyBoss : MonoBehaviour
 		if (!triggered)
 		{
 			triggered = true;
+			UIManager.Instance.SetBossBar(skeletonArmyBossInfo.GetActorName(), 1f);
+			onTrigger.Invoke();
+			SpawnNext();
 		}
-		
-		UIManager.Instance.SetBossBar(skeletonArmyBossInfo.GetActorName(), 1f);
-		onTrigger.Invoke();
-		SpawnNext();
 	}
 
 	private void FindSkeletons()

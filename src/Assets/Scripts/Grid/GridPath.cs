@@ -27,6 +27,8 @@ public class GridPath
         public NodeInfo(Node node, float gCost, float hCost)
         {
             this.node = node;
+            this.gCost = gCost;
+            this.hCost = hCost;
         }
     }
 
@@ -138,7 +140,7 @@ public class GridPath
         Vector2i distanceNodes = from.Id - to.Id;
         distanceNodes.x = Mathf.Abs(distanceNodes.x);
         distanceNodes.y = Mathf.Abs(distanceNodes.y);
-        return distanceNodes.x * distanceNodes.x + distanceNodes.y * distanceNodes.y;
+        return Mathf.Sqrt(distanceNodes.x * distanceNodes.x + distanceNodes.y * distanceNodes.y);
     }
 
     private NodeInfo PopBestNode()

@@ -54,7 +54,7 @@ public static class HelpUtil
         while (fadeInTime > 0)
         {
             fadeInTime -= Time.deltaTime;
-            t = (1f - (fadeInTime / totalFadeInTime));
+            t = Mathf.Clamp(1f - (fadeInTime / totalFadeInTime), 0f, 1f);
 
             color.a = (1f - t) * minAlpha + t * maxAlpha;
 
@@ -255,7 +255,7 @@ public static class HelpUtil
     // Computes the Direction, given in rad from a given rotation
     public static Vector2 GetDirectionFromRotation(float rad)
     {
-        return new Vector2(Mathf.Sin(rad), Mathf.Cos(rad));
+        return new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
     }
 
     // Computes a random Direction

@@ -173,6 +173,14 @@ public class Projectile : MonoBehaviour
         Destroy(gameObject);
     }
 
+    private void OnDestroy()
+    {
+        if (source && source.GetHealth())
+        {
+            source.GetHealth().onZeroHealth.RemoveListener(OnActorDeath);
+        }
+    }
+
     private void FixedUpdate()
     {
         curLifeTime -= Time.fixedDeltaTime;
@@ -205,7 +213,7 @@ public class Projectile : MonoBehaviour
 
     public void OnColliderMask(DamageSource damageSource)
     {
-        speed = 0f;
+        direction = Vector3.zero;
         if (projectileAnimator)
         {
             projectileAnimator.SetTrigger("Destroy");

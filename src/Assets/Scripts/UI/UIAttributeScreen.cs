@@ -55,13 +55,13 @@ public class UIAttributeScreen : MonoBehaviour, IUIWindow
 
     public void Init(SaveGame saveGame, PlayerActor player)
     {
-        playerActor = player;
-        this.saveGame = saveGame;
-        Reset();
         if (!gameObject.activeSelf)
         {
             gameObject.SetActive(true);
         }
+        playerActor = player;
+        this.saveGame = saveGame;
+        Reset();
         SetLvlText();
     }
 

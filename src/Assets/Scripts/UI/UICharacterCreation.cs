@@ -58,6 +58,7 @@ public class UICharacterCreation : MonoBehaviour
         {
             OnToggleTutorial();
         }
+        diffculty = SaveGame.Difficulty.Normal;
         difficultyText.text = "Difficulty";
         nameField.text = string.Empty;
         difficultyButtonClicked = false;

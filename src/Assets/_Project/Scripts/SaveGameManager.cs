@@ -47,7 +47,7 @@ public class SaveGameManager : MonoBehaviour
                     Debug.LogWarning("Could not load " + loadedDefaultSlot + " slot as Debug slot! Is the file avaible?");
                     if (!LoadSlot(0))
                     {
-                        CreateNewSlot(new SaveGame());
+                        SaveSaveGame(new SaveGame());
                         LoadSlot(0);
                     }
                 }
@@ -195,7 +195,7 @@ public class SaveGameManager : MonoBehaviour
                 saveGame.sceneName = defaultScene.GetSceneName();
 
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Create(fullFilePath);
+            using FileStream file = File.Create(fullFilePath);
             bf.Serialize(file, saveGame);
             file.Close();
             Debug.Log("File " + fullFilePath + " saved!");
