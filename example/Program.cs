@@ -42,6 +42,11 @@ public static class Program
             return;
         }
         string arg = words.Length > 1 ? words[1] : string.Empty;
+        if ((words[0] == "axis" || words[0] == "mouse") && words.Length < 3)
+        {
+            output.WriteLine("Missing value: " + line);
+            return;
+        }
         switch (words[0])
         {
             case "wait":
