@@ -14,7 +14,7 @@ public class ActivatableFeedback : MonoBehaviour {
 			if(!this.collidingActivatables.Contains(activatable)) {
 				this.collidingActivatables.Add(activatable);
 				if(collidingActivatables.Count > 0) {
-					playerLookFeedback.SetInveractive(true);
+					playerLookFeedback.SetInteractive(true);
 				}
 			}		
 		}
@@ -26,7 +26,7 @@ public class ActivatableFeedback : MonoBehaviour {
 			if(this.collidingActivatables.Contains(activatable)) {
 				this.collidingActivatables.Remove(activatable);
 				if(collidingActivatables.Count == 0) {
-					playerLookFeedback.SetInveractive(false);
+					playerLookFeedback.SetInteractive(false);
 				}
 			}
 		}

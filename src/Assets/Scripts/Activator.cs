@@ -16,7 +16,7 @@ public class Activator : MonoBehaviour {
 			}
 		}
 		else {
-			AcitvateClosest();
+			ActivateClosest();
         }
 		collidedActivatables.Clear();
     }
@@ -28,7 +28,7 @@ public class Activator : MonoBehaviour {
         }
     }
 
-	private void AcitvateClosest() {
+	private void ActivateClosest() {
 		float minDist = float.MaxValue;
 		int minDistIndex = -1;
 		for(int i = 0; i < collidedActivatables.Count; i ++) {

@@ -508,10 +508,10 @@ public class Actor : MonoBehaviour
 
     private void FindActorActionsSources(GameObject gObj)
     {
-        var mMethods = gObj.GetComponents<ActorAction>();
-        for (int i = 0; i < mMethods.Length; i++)
+        var actions = gObj.GetComponents<ActorAction>();
+        for (int i = 0; i < actions.Length; i++)
         {
-            AddAction(mMethods[i]);
+            AddAction(actions[i]);
         }
         for (int i = 0; i < gObj.transform.childCount; i++)
         {

@@ -13,7 +13,7 @@ public class PlayerLookFeedback : MonoBehaviour
         get { return isInteractive; }
     }
 
-    public void SetInveractive(bool value)
+    public void SetInteractive(bool value)
     {
         isInteractive = value;
         animator.SetFloat("TransitionSpeed", 1 / transitionTime);

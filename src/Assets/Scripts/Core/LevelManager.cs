@@ -125,9 +125,9 @@ public class LevelManager : MonoBehaviour
         return gameCamera;
     }
 
-    public void SetLevelInfo(LevelInfo levleInfo)
+    public void SetLevelInfo(LevelInfo levelInfo)
     {
-        levelInfo = levleInfo;
+        this.levelInfo = levelInfo;
     }
 
     public bool CheckBit(LayerMask layerMask, int layer)
@@ -164,11 +164,11 @@ public class LevelManager : MonoBehaviour
         }
     }
 
-    private void Reset(int targetTeleportedId)
+    private void Reset(int teleporterId)
     {
         registeredTeleporters.Clear();
         registeredCheckpoints.Clear();
-        targetTeleporterId = targetTeleportedId;
+        targetTeleporterId = teleporterId;
 
         gameCamera = null;
         if (player)
@@ -322,10 +322,10 @@ public class LevelManager : MonoBehaviour
         {
         }
 
-        public SpawnInfo(SpawnType type, bool succes, Vector3 pos)
+        public SpawnInfo(SpawnType type, bool success, Vector3 pos)
         {
             this.spawnType = type;
-            this.success = succes;
+            this.success = success;
             this.pos = pos;
         }
     }

@@ -15,7 +15,7 @@ public class LookFeedback : MonoBehaviour
 
     public void Hide()
     {
-        if (IsVivible())
+        if (IsVisible())
         {
             isVisible = false;
             for (int i = 0; i < spriteRenderer.Count; ++i)
@@ -27,7 +27,7 @@ public class LookFeedback : MonoBehaviour
 
     public void Show()
     {
-        if (!IsVivible())
+        if (!IsVisible())
         {
             isVisible = true;
             for (int i = 0; i < spriteRenderer.Count; ++i)
@@ -37,7 +37,7 @@ public class LookFeedback : MonoBehaviour
         }
     }
 
-    public bool IsVivible()
+    public bool IsVisible()
     {
         return isVisible;
     }

@@ -409,14 +409,14 @@ public class NecroActor : MonoBehaviour
 		action.MaxChargeTime = duration;
 	}
 
-	bool IsPlayerAvaible()
+	bool IsPlayerAvailable()
 	{
 		return LevelManager.Instance && LevelManager.Instance.GetPlayer();
 	}
 
 	Vector3 GetPlayerPos()
 	{
-		if (IsPlayerAvaible())
+		if (IsPlayerAvailable())
 		{
 			return LevelManager.Instance.GetPlayer().GetPlayerActor().GetPosition();
 		}

@@ -125,11 +125,11 @@ public class SkeletonActor : MonoBehaviour
 		}
 
 		float sumBefore = 0;
-		float chancei = 0;
+		float chance = 0;
 		for (int i = 0; i < movementPatterns.Length; i++)
 		{
-			chancei = movementPatterns[i].weightToChoose/totalW;
-			movementPatterns[i].accumChance = sumBefore + chancei;
+			chance = movementPatterns[i].weightToChoose/totalW;
+			movementPatterns[i].accumChance = sumBefore + chance;
 			sumBefore = movementPatterns[i].accumChance;
 		}
 	}

@@ -123,8 +123,8 @@ public class Grid : MonoBehaviour
         {
             for (int i_y = 0; i_y < numNodesY; i_y++)
             {
-                RaycastHit2D cc = Physics2D.CircleCast(GetWorldPos(i_x, i_y), nodeRadius, Vector2.zero, 0.0f, (int)blockingMask);
-                nodes[i_x, i_y] = new Node(GetWorldPos(i_x, i_y), i_x, i_y, !(cc && cc.collider.gameObject.isStatic));
+                RaycastHit2D hit = Physics2D.CircleCast(GetWorldPos(i_x, i_y), nodeRadius, Vector2.zero, 0.0f, (int)blockingMask);
+                nodes[i_x, i_y] = new Node(GetWorldPos(i_x, i_y), i_x, i_y, !(hit && hit.collider.gameObject.isStatic));
             }
         }
     }

@@ -141,10 +141,10 @@ public static class HelpUtil
 
     private static void GetAllComponents<T>(GameObject obj, List<T> list) where T : Component
     {
-        T tmp = obj.GetComponent<T>();
-        if (tmp)
+        T component = obj.GetComponent<T>();
+        if (component)
         {
-            list.Add(tmp);
+            list.Add(component);
         }
 
         for (int i = 0; i < obj.transform.childCount; ++i)

@@ -34,10 +34,10 @@ public class HealthAndManaItem : Item
         }
         else
         {
-            HealthRegeneration tmp = health.gameObject.AddComponent<HealthRegeneration>();
-            tmp.SetValues(healPercent * health.GetMaxHealth(), timeToTick, duration, health);
-            ManaRegeneration tmp2 = mana.gameObject.AddComponent<ManaRegeneration>();
-            tmp2.SetValues(manaPercent * mana.GetMaxMana(), duration,mana);
+            HealthRegeneration healthRegeneration = health.gameObject.AddComponent<HealthRegeneration>();
+            healthRegeneration.SetValues(healPercent * health.GetMaxHealth(), timeToTick, duration, health);
+            ManaRegeneration manaRegeneration = mana.gameObject.AddComponent<ManaRegeneration>();
+            manaRegeneration.SetValues(manaPercent * mana.GetMaxMana(), duration,mana);
         }
 
         player.GetInventory().RemoveItem(this);

@@ -27,8 +27,8 @@ public class HealthItem : Item
         }
         else
         {
-            HealthRegeneration tmp = health.gameObject.AddComponent<HealthRegeneration>();
-            tmp.SetValues(healPercent * health.GetMaxHealth(), timeToTick, duration, health);
+            HealthRegeneration healthRegeneration = health.gameObject.AddComponent<HealthRegeneration>();
+            healthRegeneration.SetValues(healPercent * health.GetMaxHealth(), timeToTick, duration, health);
         }
 
         player.GetInventory().RemoveItem(this);

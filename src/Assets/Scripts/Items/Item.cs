@@ -106,30 +106,30 @@ public class Item : ScriptableObject, IComparable<Item>
 
     public string GetItemDescription()
     {
-        string tmp = string.Empty;
+        string typeText = string.Empty;
 
         ItemType myType = GetItemType();
         if (myType == ItemType.Weapon)
         {
-            tmp = "-Weapon-";
+            typeText = "-Weapon-";
         }
         else
         if (myType == ItemType.Spell)
         {
-            tmp = "-Spell-";
+            typeText = "-Spell-";
         }
         else
         if (myType == ItemType.Usable)
         {
-            tmp = "-Usable Item-";
+            typeText = "-Usable Item-";
         }
         else
         if (myType == ItemType.None)
         {
-            tmp = "-Other Item-";
+            typeText = "-Other Item-";
         }
 
-        return tmp + "\n\n" + this.description;
+        return typeText + "\n\n" + this.description;
     }
 
     // Called when a stack of items is used in the Inventory pauseInventoryMenu
@@ -141,15 +141,15 @@ public class Item : ScriptableObject, IComparable<Item>
     // Compares first by item type then alphabetically by name
     public int CompareTo(Item other)
     {
-        int tmp = this.GetItemType() - other.GetItemType();
+        int typeDifference = this.GetItemType() - other.GetItemType();
 
-        if (tmp == 0)
+        if (typeDifference == 0)
         {
             return this.GetItemName().CompareTo(other.GetItemName());
         }
         else
         {
-            return tmp;
+            return typeDifference;
         }
     }
 }

@@ -24,8 +24,8 @@ public class ManaItem : Item
         }
         else
         {
-            ManaRegeneration tmp2 = mana.gameObject.AddComponent<ManaRegeneration>();
-            tmp2.SetValues(manaPercent * mana.GetMaxMana(), duration, mana);
+            ManaRegeneration manaRegeneration = mana.gameObject.AddComponent<ManaRegeneration>();
+            manaRegeneration.SetValues(manaPercent * mana.GetMaxMana(), duration, mana);
         }
 
         player.GetInventory().RemoveItem(this);

@@ -19,10 +19,10 @@ public class TooltipElement : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         if (pointerInside)
         {
             pointerInside = false;
-            var testwindow = GetTooltipWindow();
-            if (testwindow)
+            var window = GetTooltipWindow();
+            if (window)
             {
-                testwindow.Hide();
+                window.Hide();
             }
         }
     }

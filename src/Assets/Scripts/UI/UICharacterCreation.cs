@@ -16,7 +16,7 @@ public class UICharacterCreation : MonoBehaviour
     [SerializeField] private Text toggleTutorialText;
 
     private bool difficultyButtonClicked = false;
-    private SaveGame.Difficulty diffculty = SaveGame.Difficulty.Normal;
+    private SaveGame.Difficulty difficulty = SaveGame.Difficulty.Normal;
 
     private bool isTutorialSet = true;
 
@@ -37,14 +37,14 @@ public class UICharacterCreation : MonoBehaviour
 
     private void OnDifficultyButton()
     {
-        diffculty = (SaveGame.Difficulty)(((int)diffculty +1) % 3);
+        difficulty = (SaveGame.Difficulty)(((int)difficulty +1) % 3);
         ApplyDifficultyText();
         difficultyButtonClicked = true;
     }
 
     private void ApplyDifficultyText()
     {
-        difficultyText.text = diffculty.ToString();
+        difficultyText.text = difficulty.ToString();
     }
 
     private void OnEnable()
@@ -58,7 +58,7 @@ public class UICharacterCreation : MonoBehaviour
         {
             OnToggleTutorial();
         }
-        diffculty = SaveGame.Difficulty.Normal;
+        difficulty = SaveGame.Difficulty.Normal;
         difficultyText.text = "Difficulty";
         nameField.text = string.Empty;
         difficultyButtonClicked = false;
@@ -86,7 +86,7 @@ public class UICharacterCreation : MonoBehaviour
             ActorAttributes attributes = new ActorAttributes(attributeScreen.GetSaveGame().GetPlayerAttributes());
             save.SetPlayerAttributes(attributes);
             save.playerUnspendAtrributePoints = 0;
-            save.SetDifficulty(diffculty);
+            save.SetDifficulty(difficulty);
             if(isTutorialSet)
             {
                 save.sceneName = tutorialScene.GetSceneName();

@@ -10,7 +10,7 @@ public class SaveGameVisual : MonoBehaviour
     private Button playButton;
     [SerializeField]
     private Button deleteButton;
-    private UIMainMenu uIMainMenu;
+    private UIMainMenu uiMainMenu;
     private SaveGame theSaveGame;
 
     public SaveGame TheSaveGame
@@ -47,7 +47,7 @@ public class SaveGameVisual : MonoBehaviour
     // init prompt diag screen
     private void ClickedDelete()
     {
-        YesNoPrompt yesNoPrompt = uIMainMenu.GetYesNoPrompt();
+        YesNoPrompt yesNoPrompt = uiMainMenu.GetYesNoPrompt();
         yesNoPrompt.gameObject.SetActive(true);
         yesNoPrompt.onYes.AddListener(new UnityAction(DeleteSaveGame));
         yesNoPrompt.onNo.AddListener(new UnityAction(ClosePrompt));
@@ -58,7 +58,7 @@ public class SaveGameVisual : MonoBehaviour
     {
         if (theSaveGame != null && SaveGameManager.Instance.DeleteSaveGame(theSaveGame.slot))
         {
-            uIMainMenu.InitCharacterSelectionMenu();
+            uiMainMenu.InitCharacterSelectionMenu();
         }
         ClosePrompt();
     }
@@ -66,13 +66,13 @@ public class SaveGameVisual : MonoBehaviour
     // Close prompt screen
     private void ClosePrompt()
     {
-        YesNoPrompt yesNoPrompt = uIMainMenu.GetYesNoPrompt();
+        YesNoPrompt yesNoPrompt = uiMainMenu.GetYesNoPrompt();
         yesNoPrompt.gameObject.SetActive(false);
     }
 
     // Set the main menu
-    public void SetMainMenu(UIMainMenu uIMainMenu)
+    public void SetMainMenu(UIMainMenu uiMainMenu)
     {
-        this.uIMainMenu = uIMainMenu;
+        this.uiMainMenu = uiMainMenu;
     }
 }
