@@ -314,7 +314,7 @@ public class Actor : MonoBehaviour
 
     public Vector3 GetLookDirection()
     {
-        return (Vector3) lookDirection;
+        return lookDirection;
     }
 
     public void SetMoveDirection(Vector3 moveDir, bool normalize = false)
@@ -339,7 +339,7 @@ public class Actor : MonoBehaviour
 
     public Vector3 GetMoveDirection()
     {
-        return (Vector3)moveDirection;
+        return moveDirection;
     }
 
     public void SetSpeedPercent(float speedPercent)

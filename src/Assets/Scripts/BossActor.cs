@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 [RequireComponent(typeof(Actor))]
 public class BossActor : MonoBehaviour {
@@ -41,7 +40,7 @@ public class BossActor : MonoBehaviour {
 		if(actor) {
 			actor.GetHealth().onZeroHealth.AddListener(OnKilled);
 			if(waitForNoneState) {
-				actor.onEnterState.AddListener(new UnityAction<Actor.State>(OnStateEntered));
+				actor.onEnterState.AddListener(OnStateEntered);
 				
 			}
 		}

@@ -68,7 +68,7 @@ public class DestroySplitter : MonoBehaviour {
 				instantiatedObj.transform.position = health.GetRoot().transform.position + HelpUtil.ToVec3(direction);
 				if(minForce != 0 && maxForce != 0) {
 					float force = Random.Range(minForce, maxForce);
-					Vector2 forceDirection = (Vector2)(this.gameObject.transform.position - source.GetCenter());
+					Vector2 forceDirection = this.gameObject.transform.position - source.GetCenter();
 					forceDirection.Normalize();
 					Rigidbody2D rigidbody = instantiatedObj.GetComponent<Rigidbody2D>();
 					Vector2 dir = forceDirection + direction;

@@ -46,7 +46,7 @@ public class DodgeAction : ActorAction {
 	}
 	public override void OnActualTrigger(float chargeTime) {
 
-		Vector2 dodgeDir = (Vector2)sourceActor.GetMoveDirection();
+		Vector2 dodgeDir = sourceActor.GetMoveDirection();
 		if(dodgeDir.x == 0 && dodgeDir.y == 0) {
 			dodgeDir = -sourceActor.GetLookDirection();
 		}

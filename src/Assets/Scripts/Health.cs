@@ -208,7 +208,7 @@ public class Health : MonoBehaviour {
 			if (!ignoreTempInvi) {
 				temporaryInviTime = inviTime;
 				if (this.actor && source && projectile) {
-					Vector2 dir = (Vector2) (this.actor.GetCenter() - source.GetCenter());
+					Vector2 dir = this.actor.GetCenter() - source.GetCenter();
 					dir.Normalize();
 					this.actor.GetRigidBody().AddForce(dir * projectile.GetForce(), ForceMode2D.Impulse);
 				}

@@ -412,7 +412,7 @@ public class LevelManager : MonoBehaviour
 
     public PickupItem DropLootBag(Vector3 pos, List<Item.Stack> itemStacks)
     {
-        GameObject pickUpItemGO = (GameObject)Instantiate(pickUpItemPrefab.gameObject);
+        GameObject pickUpItemGO = Instantiate(pickUpItemPrefab.gameObject);
         pickUpItemGO.transform.position = pos;
         PickupItem pickupItem = pickUpItemGO.GetComponent<PickupItem>();
         pickupItem.SetMode(PickupItem.UseMode.OncePerLevel);
@@ -422,14 +422,12 @@ public class LevelManager : MonoBehaviour
 
     public GameObject CreateHealEffect()
     {
-        GameObject effect = GameObject.Instantiate(healEffectPrefab) as GameObject;
-        return effect;
+        return GameObject.Instantiate(healEffectPrefab);
     }
 
     public GameObject CreateManaEffect()
     {
-        GameObject effect = GameObject.Instantiate(manaEffectPrefab) as GameObject;
-        return effect;
+        return GameObject.Instantiate(manaEffectPrefab);
     }
 
     public LevelInfo GetLevelInfo()

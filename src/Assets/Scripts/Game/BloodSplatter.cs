@@ -37,7 +37,7 @@ public class BloodSplatter : MonoBehaviour
 
 		if (!splatter)
 		{
-			GameObject spl = (GameObject)GameObject.Instantiate(LevelManager.Instance.GetBloodSplatterPrefab(randIndex).gameObject);
+			GameObject spl = GameObject.Instantiate(LevelManager.Instance.GetBloodSplatterPrefab(randIndex).gameObject);
 			splatter = spl.GetComponent<BloodSplatter>();
 		}
 

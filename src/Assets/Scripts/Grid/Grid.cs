@@ -123,7 +123,7 @@ public class Grid : MonoBehaviour
         {
             for (int i_y = 0; i_y < numNodesY; i_y++)
             {
-                RaycastHit2D hit = Physics2D.CircleCast(GetWorldPos(i_x, i_y), nodeRadius, Vector2.zero, 0.0f, (int)blockingMask);
+                RaycastHit2D hit = Physics2D.CircleCast(GetWorldPos(i_x, i_y), nodeRadius, Vector2.zero, 0.0f, blockingMask);
                 nodes[i_x, i_y] = new Node(GetWorldPos(i_x, i_y), i_x, i_y, !(hit && hit.collider.gameObject.isStatic));
             }
         }

@@ -169,7 +169,7 @@ public class SaveGameManager : MonoBehaviour
         if (setLevel)
         {
             loadedSaveGame.sceneName = SceneManager.GetActiveScene().name;//activeScene is scene.name 
-            if ((bool)LevelManager.Instance)
+            if (LevelManager.Instance)
             {
                 loadedSaveGame.levelName = LevelManager.Instance.GetLevelName();
             }
@@ -350,7 +350,7 @@ public class SaveGameManager : MonoBehaviour
     {
         if (SaveGameManager.Instance.LoadSlot(saveGame))
         {
-            if ((bool)LevelManager.Instance)
+            if (LevelManager.Instance)
             {
                 LevelManager.Instance.ChangeLevel(saveGame.sceneName, -1);
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 public class SaveGameVisual : MonoBehaviour
 {
@@ -27,8 +26,8 @@ public class SaveGameVisual : MonoBehaviour
 
     private void Start()
     {
-        playButton.onClick.AddListener(new UnityAction(ClickedPlay));
-        deleteButton.onClick.AddListener(new UnityAction(ClickedDelete));
+        playButton.onClick.AddListener(ClickedPlay);
+        deleteButton.onClick.AddListener(ClickedDelete);
     }
 
     // Set Info & assign in menu
@@ -49,8 +48,8 @@ public class SaveGameVisual : MonoBehaviour
     {
         YesNoPrompt yesNoPrompt = uiMainMenu.GetYesNoPrompt();
         yesNoPrompt.gameObject.SetActive(true);
-        yesNoPrompt.onYes.AddListener(new UnityAction(DeleteSaveGame));
-        yesNoPrompt.onNo.AddListener(new UnityAction(ClosePrompt));
+        yesNoPrompt.onYes.AddListener(DeleteSaveGame);
+        yesNoPrompt.onNo.AddListener(ClosePrompt);
     }
 
     // Delete save game and close prompt screen

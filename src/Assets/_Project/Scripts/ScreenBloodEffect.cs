@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class ScreenBloodEffect : MonoBehaviour
@@ -18,7 +17,7 @@ public class ScreenBloodEffect : MonoBehaviour
     private void Start()
     {
         this.image.enabled = false;
-        LevelManager.Instance.GetPlayer().GetPlayerActor().GetHealth().onHealthChanged.AddListener(new UnityAction<Health, float, Projectile, Actor>(this.OnHealthChanged));
+        LevelManager.Instance.GetPlayer().GetPlayerActor().GetHealth().onHealthChanged.AddListener(this.OnHealthChanged);
     }
 
     private void OnHealthChanged(Health health, float delta, Projectile projectile, Actor source)
