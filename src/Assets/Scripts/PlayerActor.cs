@@ -37,7 +37,7 @@ public class PlayerActor : MonoBehaviour
 	[SerializeField] private GameObject levelUpRoot = null;
 
 	private EquipSet currentSet = EquipSet.One;
-	private ItemSet[] equipSets = new ItemSet[3];
+	private ItemSet[] equipSets = new ItemSet[(int)EquipSet.Count];
 	private int currentQuickSlotItemId = 0;
 	private List<Item.Stack> quickSlotItems = new List<Item.Stack>();
 	private bool canUseSkills = true;
@@ -280,11 +280,11 @@ public class PlayerActor : MonoBehaviour
 			{
 				if (setAxis > 0f)
 				{
-					ChangeEquipSet((EquipSet)((3 - 1 + (int)currentSet) % 3));
+					ChangeEquipSet((EquipSet)(((int)EquipSet.Count - 1 + (int)currentSet) % (int)EquipSet.Count));
 				}
 				else if (setAxis < 0f)
 				{
-					ChangeEquipSet((EquipSet)((1 + (int)currentSet) % 3));
+					ChangeEquipSet((EquipSet)((1 + (int)currentSet) % (int)EquipSet.Count));
 				}
 			}
 			else if (IsItemAxisClicked())
@@ -505,7 +505,7 @@ public class PlayerActor : MonoBehaviour
 
 	void OnZeroHealth(Health health, float delta, Actor source)
 	{
-		playerActor.AddExp(-(int)(playerActor.GetExp() * .5f));
+		playerActor.AddExp(-(int)(playerActor.GetExp() * SaveGameManager.EXP_LOST_PER_DEATH_PERCENT));
 
 		LevelManager.Instance.GetGameCamera().DeathZoom();
 	}

@@ -37,7 +37,7 @@ public class UICharacterCreation : MonoBehaviour
 
     private void OnDifficultyButton()
     {
-        difficulty = (SaveGame.Difficulty)(((int)difficulty +1) % 3);
+        difficulty = (SaveGame.Difficulty)(((int)difficulty +1) % (int)SaveGame.Difficulty.Count);
         ApplyDifficultyText();
         difficultyButtonClicked = true;
     }
