@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// Enemies and bosses (J6).
+// Enemies and bosses.
 public class EnemyTests : GameTest
 {
     [Fact]
-    public void J6_TheSkeletonApproachesAndHitsThePlayer()
+    public void TheSkeletonApproachesAndHitsThePlayer()
     {
         Load("Level1");
         Actor skeleton = Host.Find("Skeleton").GetComponent<Actor>();

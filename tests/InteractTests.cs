@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Activate and the world's activatables in Level1 (J8).
+// Activate and the world's activatables in Level1.
 public class InteractTests : GameTest
 {
     private static Gate TheGate => Host.Find("Gate").GetComponent<Gate>();
@@ -13,7 +13,7 @@ public class InteractTests : GameTest
     }
 
     [Fact]
-    public void J8_TheLootBagGivesTheKeyAndTheGateOpensWithIt()
+    public void TheLootBagGivesTheKeyAndTheGateOpensWithIt()
     {
         Load("Level1");
         TakeLootBag();

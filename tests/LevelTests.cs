@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Level flow (J11), HUD (J12), pause menu (J13), game over (J14), camera and screen effects (J16).
+// Level flow, HUD, pause menu, game over, camera and screen effects.
 public class LevelTests : GameTest
 {
     [Fact]
-    public void J11_TheTeleporterFadesToLevel2AndTheLevelInfoSetsItsLook()
+    public void TheTeleporterFadesToLevel2AndTheLevelInfoSetsItsLook()
     {
         Load("Level1");
         Player.GetInventory().AddItem(Assets.cryptAmulet, false);
@@ -33,7 +33,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J12_TheHudShowsBarsExpQuickSlotsWeaponsAndTheBloodEffect()
+    public void TheHudShowsBarsExpQuickSlotsWeaponsAndTheBloodEffect()
     {
         Load("Level1");
         Assert.Equal(1f, Find<Slider>("HealthBar").value);
@@ -61,7 +61,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J13_PauseStopsTimeAndItsMenuResumesShowsControlsAndLeaves()
+    public void PauseStopsTimeAndItsMenuResumesShowsControlsAndLeaves()
     {
         Load("Level1");
         Play("press Pause", "wait 1");
@@ -89,7 +89,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J14_AtZeroHealthHalfTheExpIsLostAndAnyKeyReloadsAtTheCheckpoint()
+    public void AtZeroHealthHalfTheExpIsLostAndAnyKeyReloadsAtTheCheckpoint()
     {
         Load("Level1");
         PlayerActor.AddExp(100);
@@ -119,7 +119,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J16_TheCameraFollowsInPixelStepsShakesOnHitsAndRunsEffectsInOrder()
+    public void TheCameraFollowsInPixelStepsShakesOnHitsAndRunsEffectsInOrder()
     {
         Load("Level1");
         Transform camera = Host.Find("Main Camera").transform;

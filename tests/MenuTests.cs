@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     [Fact]
-    public void J1_CharacterCreationWritesASlotThatIsListedDeletedOnYesAndPlayed()
+    public void CharacterCreationWritesASlotThatIsListedDeletedOnYesAndPlayed()
     {
         Load("Menu");
         Assert.Null(Host.Find("Save Game(Clone)"));
@@ -74,7 +74,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J21_HoveringAnAttributeShowsItsTooltipWithThePercentages()
+    public void HoveringAnAttributeShowsItsTooltipWithThePercentages()
     {
         Load("Menu");
         Play("hover IncreasePower", "wait 1");
@@ -89,7 +89,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_TheIntroTellsItsDialoguesThenStartsTheGameAtCheckpointZero()
+    public void TheIntroTellsItsDialoguesThenStartsTheGameAtCheckpointZero()
     {
         Load("Intro");
         Seconds(2f);
@@ -108,7 +108,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J15_TheEndMenuShowsTheScoreThenContinuesOnAnyKey()
+    public void TheEndMenuShowsTheScoreThenContinuesOnAnyKey()
     {
         Load("End");
         Save.foundItems = 1;

@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// The player's own jobs in Level1: moving, aiming, attacking, dodging.
+// The player in Level1: moving, aiming, attacking, dodging.
 public class PlayerTests : GameTest
 {
     [Fact]
-    public void J3_MoveXYMovesThePlayerAtItsSpeedAndTheMouseAims()
+    public void MoveXYMovesThePlayerAtItsSpeedAndTheMouseAims()
     {
         Load("Level1");
         float start = PlayerActor.GetPosition().x;
@@ -35,7 +35,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J4_AChargedSwordHitDamagesTheDummyAndRestoresMana()
+    public void AChargedSwordHitDamagesTheDummyAndRestoresMana()
     {
         Load("Level1");
         EquipFromInventory(Assets.sword, 1);
@@ -69,7 +69,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J5_DodgePushesAlongTheMoveDirectionAndMakesInvincible()
+    public void DodgePushesAlongTheMoveDirectionAndMakesInvincible()
     {
         Load("Level1");
         Play("axis MoveX 1", "wait 2", "press Dodge", "wait 3");

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Levels and attributes (J7), inventory and items (J9), saving and loading (J10).
+// Levels and attributes, inventory and items, saving and loading.
 public class ProgressTests : GameTest
 {
     // Puts the item into the quick slots, turns the quick bar to it and uses it.
@@ -21,7 +21,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void J7_ExpPastTheHurdleLevelsUpAndPointsSpentRaiseHealthAndAreSaved()
+    public void ExpPastTheHurdleLevelsUpAndPointsSpentRaiseHealthAndAreSaved()
     {
         Load("Level1");
         PlayerActor.GetHealth().ChangeHealth(-30f, true);
@@ -42,7 +42,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void J9_TheInventoryListsSortedStacksAndUsesEquipsAndAssignsItems()
+    public void TheInventoryListsSortedStacksAndUsesEquipsAndAssignsItems()
     {
         Load("Level1");
         Assert.StartsWith("> Bone Sword x1\n  Fireball x1\n  Elixir x1\n  Ghost Lantern x1\n  Health Potion x3 [Q]\n  Mana Potion x2\n", TextOf("ItemList"));
@@ -111,7 +111,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void J10_ASaveKeepsTheGameAndLoadingTheSlotRestoresIt()
+    public void ASaveKeepsTheGameAndLoadingTheSlotRestoresIt()
     {
         Load("Level1");
         EquipFromInventory(Assets.sword, 1);

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on: attributes, damage, flags, the save file, item order and stacks.
+// The rules the game rests on: attributes, damage, flags, the save file, item order and stacks.
 public class RuleTests : GameTest
 {
     [Fact]

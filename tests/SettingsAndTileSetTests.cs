@@ -5,7 +5,7 @@ using Xunit;
 public class SettingsAndTileSetTests : GameTest
 {
     [Fact]
-    public void J17_FirstStartWritesSettingsAndAnEditedValueSetsTheFrameRate()
+    public void FirstStartWritesSettingsAndAnEditedValueSetsTheFrameRate()
     {
         Load("Menu");
         Assert.Equal("targetFps:60", File.ReadAllText("settings.ini").Trim());
@@ -43,7 +43,7 @@ public class SettingsAndTileSetTests : GameTest
     }
 
     [Fact]
-    public void J20_TileSetsReturnTheTileForANeighbourMask()
+    public void TileSetsReturnTheTileForANeighbourMask()
     {
         ObjectSetInfo bit4 = TileSet(16, out ObjectSetElement[] tiles4);
         Assert.Equal(ObjectSetInfo.ObjectSetType.Tile_Bit4, bit4.type);

@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Sound (J18), pathfinding (J19) and visual feedback (J22) in Level1.
+// Sound, pathfinding and visual feedback in Level1.
 public class WorldTests : GameTest
 {
     [Fact]
-    public void J18_SoundsPlayThroughTheSoundManagerWithVolumeByTypeAndPitch()
+    public void SoundsPlayThroughTheSoundManagerWithVolumeByTypeAndPitch()
     {
         Load("Level1");
         AudioSource wind = Find<AudioSource>("Wind");
@@ -39,7 +39,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void J19_TheGridBlocksStaticWallsAndHandsOnAPathFromStartToEnd()
+    public void TheGridBlocksStaticWallsAndHandsOnAPathFromStartToEnd()
     {
         Load("Level1");
         Grid grid = Find<Grid>("Grid");
@@ -68,7 +68,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void J22_TheLookArrowAnimationsBlinkBloodAndDecalsShowAndFade()
+    public void TheLookArrowAnimationsBlinkBloodAndDecalsShowAndFade()
     {
         Load("Level1");
         Play("mouse 1280 360", "wait 2");
