@@ -107,13 +107,13 @@ public class AIActor : MonoBehaviour {
 		}
 	}
 
-	public void EnableColliderDetector(bool p) {
+	public void EnableColliderDetector(bool enable) {
 		if(this.colliderDetector) {
-			colliderDetector.enabled = p;
+			colliderDetector.enabled = enable;
 			if(!colliderDetector.theCollider)
 				Debug.Log(gameObject.name);
 			else
-				colliderDetector.theCollider.enabled = p;
+				colliderDetector.theCollider.enabled = enable;
 		}
 	}
 

@@ -806,9 +806,9 @@ public class Actor : MonoBehaviour
         curMana = GetMaxMana();
     }
 
-    public void SetManaPercent(float p)
+    public void SetManaPercent(float percent)
     {
-        startManaPercent = p;
+        startManaPercent = percent;
     }
 
     private string GetProgressString()

@@ -297,12 +297,12 @@ public class Health : MonoBehaviour {
 		}
 	}
 
-	public void SetHealthPercent(float p) {
-		this.startHealthPercent = p;
+	public void SetHealthPercent(float percent) {
+		this.startHealthPercent = percent;
 	}
 
-	public void SetDamageFactor(float p) {
-		this.dmgReduceFactor = p;
+	public void SetDamageFactor(float factor) {
+		this.dmgReduceFactor = factor;
 	}
 
 }

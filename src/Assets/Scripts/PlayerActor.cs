@@ -62,9 +62,9 @@ public class PlayerActor : MonoBehaviour
 		return this.playerInventory;
 	}
 
-	public void SetCanUseSkills(bool b)
+	public void SetCanUseSkills(bool canUseSkills)
 	{
-		this.canUseSkills = b;
+		this.canUseSkills = canUseSkills;
 	}
 
 	public int GetExpHurdle()

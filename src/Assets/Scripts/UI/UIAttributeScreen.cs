@@ -264,9 +264,9 @@ public class UIAttributeScreen : MonoBehaviour, IUIWindow
         return saveGame;
     }
 
-    public void SetName(string p)
+    public void SetName(string characterName)
     {
-        characterNameText.text = p;
+        characterNameText.text = characterName;
     }
 
     public bool IsVisible()

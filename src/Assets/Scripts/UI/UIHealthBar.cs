@@ -10,9 +10,9 @@ public class UIHealthBar : MonoBehaviour
     [SerializeField] private Image foreground;
     [SerializeField] private Image background;
 
-    public void SetHidden(bool b)
+    public void SetHidden(bool hidden)
     {
-        if (b)
+        if (hidden)
         {
             Color c = foreground.color;
             c.a = 0f;
