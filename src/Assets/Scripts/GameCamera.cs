@@ -195,8 +195,7 @@ public class GameCamera : MonoBehaviour {
 		Vector2 ret = Screen.height / (viewingCamera.orthographicSize * 2) * pos;
 		ret.x = Mathf.Round (ret.x);
 		ret.y = Mathf.Round (ret.y);
-		Vector2 res = ret / (Screen.height / (viewingCamera.orthographicSize * 2));
-		return res;
+		return ret / (Screen.height / (viewingCamera.orthographicSize * 2));
 	}
 
 	/// <summary>

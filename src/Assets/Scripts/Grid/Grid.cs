@@ -84,8 +84,7 @@ public class Grid : MonoBehaviour
     public Node GetNodeFromPos(float worldPosX, float worldPosY)
     {
         var id = GetNodeId(worldPosX, worldPosY);
-        var n = GetNodeFromId(id.x, id.y);
-        return n;
+        return GetNodeFromId(id.x, id.y);
     }
 
     public Node GetNodeFromPos(Vector2 worldPos)

@@ -180,8 +180,7 @@ public class ObjectSetInfo : ScriptableObject
         }
         else if (type == ObjectSetType.Object)
         {
-            int num = Random.Range(0, tiles.Length);
-            return num;
+            return Random.Range(0, tiles.Length);
         }
         else
         {
