@@ -65,8 +65,8 @@ public class DamageText : MonoBehaviour {
 
 		// otherwise it is gonna be another instance of a damage text with given input
 		if (!instance) {
-			GameObject prefab = Instantiate(LevelManager.Instance.GetDamageTextPrefab().gameObject);
-			instance = prefab.GetComponent<DamageText>();
+			GameObject textObject = Instantiate(LevelManager.Instance.GetDamageTextPrefab().gameObject);
+			instance = textObject.GetComponent<DamageText>();
 		}
 
 		// how should it look like? if damage -> red --- if healing -> green --- everything else (0/eq) -> white

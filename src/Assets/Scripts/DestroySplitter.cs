@@ -48,11 +48,11 @@ public class DestroySplitter : MonoBehaviour {
 	void Start () {
 		health.onZeroHealth.AddListener(OnZeroHealth);
 		if(destroySoundPrefabs.Length > 0) {
-			GameObject prefabObject = Instantiate(destroySoundPrefabs[Random.Range(0, destroySoundPrefabs.Length)].gameObject);
-			prefabObject.transform.position = this.gameObject.transform.position;
-			prefabObject.transform.SetParent(this.gameObject.transform);
-			mySound = prefabObject.GetComponent<MySound>();
-			soundDestroy = prefabObject.GetComponent<DestroyAfterTime>();
+			GameObject soundObject = Instantiate(destroySoundPrefabs[Random.Range(0, destroySoundPrefabs.Length)].gameObject);
+			soundObject.transform.position = this.gameObject.transform.position;
+			soundObject.transform.SetParent(this.gameObject.transform);
+			mySound = soundObject.GetComponent<MySound>();
+			soundDestroy = soundObject.GetComponent<DestroyAfterTime>();
 		}
 	}
 

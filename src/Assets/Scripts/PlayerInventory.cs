@@ -6,7 +6,7 @@ using UnityEngine;
 public class PlayerInventory
 {
     // List containing all item stacks of the inventory
-    List<Item.Stack> m_ItemStacks = new List<Item.Stack>();
+    List<Item.Stack> itemStacks = new List<Item.Stack>();
 
     // Reference to the UI
     UIInventory uiInventory;
@@ -19,11 +19,11 @@ public class PlayerInventory
     {
         if (!empty)
         {
-            m_ItemStacks = saveGame.GetInventory();
+            itemStacks = saveGame.GetInventory();
         }
         else
         {
-            m_ItemStacks = new List<Item.Stack>();
+            itemStacks = new List<Item.Stack>();
         }
         if (UIManager.Instance)
         {
@@ -32,13 +32,13 @@ public class PlayerInventory
 
         if (uiInventory)
         {
-            uiInventory.CreateNew(m_ItemStacks);
+            uiInventory.CreateNew(itemStacks);
         }
     }
 
     public void SaveInventory(SaveGame saveGame)
     {
-        saveGame.SetInventory(m_ItemStacks);
+        saveGame.SetInventory(itemStacks);
     }
 
     /// <summary>
@@ -64,11 +64,11 @@ public class PlayerInventory
     public Item.Stack GetItemStack(Item item)
     {
         // Return the first item stack which contains item
-        for (int i = 0; i < m_ItemStacks.Count; i++)
+        for (int i = 0; i < itemStacks.Count; i++)
         {
-            if (m_ItemStacks[i].item == item)
+            if (itemStacks[i].item == item)
             {
-                return m_ItemStacks[i];
+                return itemStacks[i];
             }
         }
         return null;
@@ -93,7 +93,7 @@ public class PlayerInventory
             {
                 // Create new stack with correct amount of items
                 Item.Stack newStack = new Item.Stack(item, num);
-                m_ItemStacks.Add(newStack);
+                itemStacks.Add(newStack);
 
                 // Trigger ui event
                 if (uiInventory)
@@ -131,7 +131,7 @@ public class PlayerInventory
             // else delete item stack
             else
             {
-                m_ItemStacks.Remove(stackWithItem);
+                itemStacks.Remove(stackWithItem);
                 if (uiInventory)
                 {
                     uiInventory.OnRemoveItem(stackWithItem);
@@ -166,11 +166,11 @@ public class PlayerInventory
 
     private void SortItems()
     {
-        m_ItemStacks.Sort();
+        itemStacks.Sort();
 
         if (uiInventory)
         {
-            uiInventory.OnSortItems(m_ItemStacks);
+            uiInventory.OnSortItems(itemStacks);
         }
     }
 }

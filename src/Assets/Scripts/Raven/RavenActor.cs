@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public class RavenActor : MonoBehaviour
 {
     private const string IDLE_TRIGGER_NAME = "Idle";
-    private const string FLEE_BOOL_NAME = "Flee";
+    private const string FLEE_TRIGGER_NAME = "Flee";
 
     [SerializeField]
     Animator ravenAnimator;
@@ -58,7 +58,7 @@ public class RavenActor : MonoBehaviour
             fleeDirection = gameObject.transform.position - collider.gameObject.transform.position;
 
             fleeDirection.Normalize();
-            ravenAnimator.SetTrigger(FLEE_BOOL_NAME);
+            ravenAnimator.SetTrigger(FLEE_TRIGGER_NAME);
 
             Vector3 scale = gameObject.transform.localScale;
             if (fleeDirection.x > 0)
