@@ -28,9 +28,9 @@ public class DodgeAction : ActorAction {
 	private void Update() {
 		if(curCooldown > 0) {
 			curCooldown -= Time.deltaTime;
-			float timeProcent = 1 - (curCooldown / cooldown);
+			float timePercent = 1 - (curCooldown / cooldown);
 
-			if(!reseted && timeProcent > blockMovementPercent) {
+			if(!reseted && timePercent > blockMovementPercent) {
 				this.sourceActor.UnBlockMovement();
 				this.sourceActor.UnBlockLookDir();
 				if(makesInvi) {

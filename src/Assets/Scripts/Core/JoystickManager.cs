@@ -38,7 +38,7 @@ public class JoystickManager : MonoBehaviour
     void OnEnable()
     {
         keepCheckingJoystick = true;
-        StartCoroutine(CheckJoystickEnum());
+        StartCoroutine(CheckJoystickRoutine());
     }
 
     void OnDisable()
@@ -46,7 +46,7 @@ public class JoystickManager : MonoBehaviour
         keepCheckingJoystick = false;
     }
 
-    private IEnumerator CheckJoystickEnum()
+    private IEnumerator CheckJoystickRoutine()
     {
         while (keepCheckingJoystick)
         {

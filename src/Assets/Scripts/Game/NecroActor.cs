@@ -395,7 +395,7 @@ public class NecroActor : MonoBehaviour
 
 	void SpawnPortalAt(Vector3 pos, float scale, float spawnSpeedIncrease)
 	{
-		var voidPortalGo = UnityEngine.Object.Instantiate(voidPortalProjectilePrefab.gameObject);
+		var voidPortalGo = Instantiate(voidPortalProjectilePrefab.gameObject);
 		VoidPortal voidPortal = voidPortalGo.GetComponent<VoidPortal>();
 		voidPortal.GetProjectile().Init(actor, AttackAction.AttackMode.Instantiate, null);
 		voidPortal.SetAppearDisappearSpeedIncrease(spawnSpeedIncrease);

@@ -23,7 +23,7 @@ public class ScreenBloodEffect : MonoBehaviour
     private void OnHealthChanged(Health health, float delta, Projectile projectile, Actor source)
     {
         float percent = health.GetPercent();
-        if (percent >= 0.50f)
+        if (percent >= DISPLAY_PERCENT)
         {
             this.showImage = false;
             this.image.enabled = false;
@@ -34,12 +34,12 @@ public class ScreenBloodEffect : MonoBehaviour
             {
                 this.image.enabled = true;
             }
-            this.percent = percent / 0.50f;
+            this.percent = percent / DISPLAY_PERCENT;
             this.curAlpha = (1f - this.percent) * 0.50f + this.percent * 0.15f;
             if (!this.showImage)
             {
                 this.showImage = true;
-                base.StartCoroutine(this.FadeImage());
+                StartCoroutine(this.FadeImage());
             }
         }
     }
@@ -67,7 +67,6 @@ public class ScreenBloodEffect : MonoBehaviour
             this.SetAlpha(tmpCurAlpha, this.image);
             yield return new WaitForEndOfFrame();
         }
-        yield break;
     }
 
 }

@@ -47,7 +47,7 @@ public class ScreenEffectedCam : MonoBehaviour
 
 	private void Start()
 	{
-		this.affectedCamera = base.gameObject.GetComponent<Camera>();
+		this.affectedCamera = gameObject.GetComponent<Camera>();
 	}
 
 	// Rendering & coupling

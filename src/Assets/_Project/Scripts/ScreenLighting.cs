@@ -13,7 +13,7 @@ public class ScreenLighting : AScreenEffect
 
     private void Awake()
     {
-        this.myCamera = base.GetComponent<Camera>();
+        this.myCamera = GetComponent<Camera>();
     }
 
     private void OnDisable()
@@ -65,7 +65,7 @@ public class ScreenLighting : AScreenEffect
         this.myCamera.targetTexture = null;
         if (this.lightRenderTarget)
         {
-            UnityEngine.Object.Destroy(this.lightRenderTarget);
+            Destroy(this.lightRenderTarget);
         }
     }
 
