@@ -13,19 +13,19 @@ public class TooltipText : ScriptableObject
         string res = text;
         if (type == Type.Power)
         {
-            res = res.Replace("{0}", 5f.ToString());
+            res = res.Replace("{0}", (ActorAttributes.DAMAGE_INCREASE_PERCENT * 100f).ToString());
         }
         else if (type == Type.Resistance)
         {
-            res = res.Replace("{0}", 15.000001f.ToString("G7"));
+            res = res.Replace("{0}", (ActorAttributes.HEALTH_INCREASE_PERCENT * 100f).ToString("G7"));
         }
         else if (type == Type.Swiftness)
         {
-            res = string.Format(res, 2.5f.ToString(), 2.5f.ToString());
+            res = string.Format(res, (ActorAttributes.MOVEMENT_SPEED_INCREASE_PERCENT * 100f).ToString(), (ActorAttributes.ATTACK_SPEED_INCREASE_PERCENT * 100f).ToString());
         }
         else if(type == Type.Willpower)
         {
-            res = res.Replace("{0}", 10f.ToString());
+            res = res.Replace("{0}", (ActorAttributes.MANA_INCREASE_PERCENT * 100f).ToString());
         }
         return res;
     }
